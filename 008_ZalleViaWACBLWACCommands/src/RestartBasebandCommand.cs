@@ -1,0 +1,37 @@
+using System;
+using ZalleVia.WAC.BL.WACCommands.NonOperational;
+using ZalleVia.WAC.RA.FWCommands;
+
+namespace ZalleVia.WAC.BL.WACCommands
+{
+    /// <summary>
+    /// Pulses the baseband reset pin; it neither checks nor updates the WAC state.
+    /// </summary>
+    public class RestartBasebandCommand : OperationalCommand<RestartBasebandCommand>
+    {
+        protected override void OnExecute()
+        {
+            // Activate must come before deactivate so the chip is held in reset and then released
+            // to restart.
+            new SetBasebandResetPinFWCommand { ResetPin = ResetPin.Activated}.Execute();
+            new SetBasebandResetPinFWCommand { ResetPin = ResetPin.DeActivated }.Execute();
+        }
+
+        protected override void CheckStateBeforeExecution()
+        {
+        }
+
+        protected override void UpdateStateBeforeExecution()
+        {
+        }
+
+        protected override void UpdateStateAfterExecution()
+        {            
+        }
+
+        protected override void UpdateStateOnFailure(Exception ex)
+        {            
+        }
+
+    }
+}
