@@ -1,6 +1,6 @@
 using System.Management;
 using ZalleVia.WAC.Common;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace ZalleVia.WAC.RA.UsbPort
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Management;
 using ZalleVia.WAC.Common;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Configuration;
 using System.IO.Ports;
 using System.Runtime.InteropServices;

@@ -1,4 +1,4 @@
-namespace ZalleVia.WAC.BL.UpgradeManager
+namespace ZalleVia.WAC.Common
 {
 	public class Crc32
 	{
