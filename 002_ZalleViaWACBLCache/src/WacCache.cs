@@ -121,6 +121,11 @@ namespace ZalleVia.WAC.BL.Cache
                 DeviceStatus.VideoFormat = null;
             }
 
+            if ((parameters & Parameters.SinkList) == Parameters.SinkList)
+            {
+                SinkList.Clear();
+            }
+
             if ((parameters & Parameters.AssociatedDevice) == Parameters.AssociatedDevice)
             {
                 DeviceStatus.AssociatedDevice = null;

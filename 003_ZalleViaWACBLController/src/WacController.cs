@@ -63,7 +63,7 @@ namespace ZalleVia.WAC.BL.Controller
             // startup is not lost. The host version is read before the observer begins polling.
             this.Subscribe();
             ZalleviaUSBPortBase.Instance.StartMonitoringPort(true);
-            this.Update(Parameters.HostVersion);
+            this.Update(Parameters.HostAppFWVersion);
             WacObserver.Run();
         }
 
@@ -98,10 +98,10 @@ namespace ZalleVia.WAC.BL.Controller
         {
             WacCache.Instance.UsbHasBeenRemoved = true;
             // The state machine is cleared before the observer is stopped and again after, so
-            // state raised while stopping is also discarded. In Standby the observer is left alone
-            // and only the first clear runs.
+            // state raised while stopping is also discarded. During a firmware upgrade the observer
+            // is left alone and only the first clear runs.
             WacStateMachine.Instance.Clear();
-            if (WacStateMachine.Instance.OperationalMode != OperationalModes.Standby)
+            if (WacStateMachine.Instance.OperationalMode != OperationalModes.FWUpgrade)
             {
                 WacObserver.Stop(false);
                 WacStateMachine.Instance.Clear();
@@ -114,7 +114,7 @@ namespace ZalleVia.WAC.BL.Controller
             // and the observer restarted.
             Thread.Sleep(1000);
             WacCache.Instance.UsbHasBeenRemoved = false;
-            if (WacStateMachine.Instance.OperationalMode != OperationalModes.Standby)
+            if (WacStateMachine.Instance.OperationalMode != OperationalModes.FWUpgrade)
             {
                 WacObserver.Run();
             }
@@ -122,9 +122,9 @@ namespace ZalleVia.WAC.BL.Controller
 
         private void WacStateChanged(WACStates? wacState, WACStates? oldWacState)
         {
-            // A null state is treated like Sleep. States not listed here leave ConnectionStatus
-            // unchanged.
-            if (!wacState.HasValue || wacState == WACStates.Sleep)
+            // A null state is treated like Disconnected. States not listed here leave
+            // ConnectionStatus unchanged.
+            if (!wacState.HasValue || wacState == WACStates.Disconnected)
             {
                 WacCache.Instance.DeviceStatus.ConnectionStatus = false;
             }
@@ -132,7 +132,7 @@ namespace ZalleVia.WAC.BL.Controller
             {
                 WacCache.Instance.DeviceStatus.ConnectionStatus = true;
             }
-            else if (wacState == WACStates.Discovering || wacState == WACStates.LinkLost)
+            else if (wacState == WACStates.Connecting || wacState == WACStates.Disconnected)
             {
                 WacCache.Instance.DeviceStatus.ConnectionStatus = false;
             }
@@ -146,7 +146,7 @@ namespace ZalleVia.WAC.BL.Controller
 
             if (wacState.HasValue && wacState == WACStates.Connected)
             {
-                Action updateDeviceName = () => this.Update(Parameters.DeviceName);
+                Action updateDeviceName = () => this.Update(Parameters.ConnectedDeviceName);
                 // Process runs the read under Policy.Handle; the second delegate writes the
                 // localized default transmitter name into the cache instead.
                 updateDeviceName.Process(Policy.Handle, () =>
@@ -167,25 +167,25 @@ namespace ZalleVia.WAC.BL.Controller
             {
                 // Every state other than Connected, including null, drops the cached name and
                 // formats together.
-                WacCache.Instance.Clear(Parameters.DeviceName | Parameters.AudioVideoFormat);
+                WacCache.Instance.Clear(Parameters.ConnectedDeviceName | Parameters.AudioVideoFormat);
             }
         }
 
         private void DisconnectSubStateChanged(BasebandStates? disconnectState, BasebandStates? oldState)
         {
             // Any value other than On, including null, clears the associated device.
-            if (disconnectState != BasebandStates.On)
+            if (disconnectState != BasebandStates.WiHDOn)
             {
                 WacCache.Instance.DeviceStatus.AssociatedDevice = null;
             }
 
-            if (disconnectState == BasebandStates.Off)
+            if (disconnectState == BasebandStates.WiHDOn)
             {
-                // The baseband version is fetched only while the cache has none, so repeated Off
+                // The baseband version is fetched only while the cache has none, so repeated On
                 // events do not re-query the firmware.
                 if (string.IsNullOrEmpty(WacCache.Instance.VersionInfo.BasebandFWVersion))
                 {
-                    Action getBasebandFW = () => this.Update(Parameters.BasebandVersion);
+                    Action getBasebandFW = () => this.Update(Parameters.BasebandFWVersion);
                     getBasebandFW.Process(Policy.Handle, () => WacCache.Instance.VersionInfo.BasebandFWVersion = null);
                 }
             }
@@ -206,9 +206,9 @@ namespace ZalleVia.WAC.BL.Controller
 
         private void WacObserver_VideoConnectionStatusChanged(bool? connected)
         {
-            // Link reports are ignored while the state is Off; otherwise null and false both map
-            // to Sleep.
-            if (WacStateMachine.Instance.WACState != WACStates.Off)
+            // Link reports are ignored while a disconnect is under way; otherwise null and false
+            // both map to Disconnected.
+            if (WacStateMachine.Instance.WACState != WACStates.Disconnecting)
             {
                 if (connected == true)
                 {
@@ -216,37 +216,43 @@ namespace ZalleVia.WAC.BL.Controller
                 }
                 else
                 {
-                    WacStateMachine.Instance.WACState = WACStates.Sleep;
+                    WacStateMachine.Instance.WACState = WACStates.Disconnected;
                 }
             }
         }
 
         private void WacObserver_NewDeviceAssociated(string macAddress)
         {
-            if (string.IsNullOrEmpty(macAddress) || WacStateMachine.Instance.BasebandState.Value != BasebandStates.Off)
+            if (string.IsNullOrEmpty(macAddress) || WacStateMachine.Instance.BasebandState != BasebandStates.WiHDOn)
             {
-                WacStateMachine.Instance.WiHDOnSubState = WiHDOnSubStates.AutoDiscovery;
+                WacStateMachine.Instance.WiHDOnSubState = WiHDOnSubStates.NotAssociated;
 
                 macAddress = null;
             }
             else
             {
-                WacStateMachine.Instance.WiHDOnSubState = WiHDOnSubStates.Connect;
+                WacStateMachine.Instance.WiHDOnSubState = WiHDOnSubStates.Associated;
             }
 
             // The cache receives null whenever the auto-discovery branch was taken.
             WacCache.Instance.DeviceStatus.AssociatedDevice = macAddress;
+
+            // The sink the adapter is associated with is marked in the sink list.
+            foreach (SinkDeviceModel sink in WacCache.Instance.SinkList)
+            {
+                sink.IsAssociated = sink.WVAN == WacCache.Instance.DeviceStatus.AssociatedDevice;
+            }
         }
 
         private void WacObserver_BasebandPowerStateChanged(OnOff? basebandOnOff)
         {
             if (basebandOnOff == OnOff.On)
             {
-                WacStateMachine.Instance.BasebandState = BasebandStates.Off;
+                WacStateMachine.Instance.BasebandState = BasebandStates.WiHDOn;
             }
             else if (basebandOnOff == OnOff.Off)
             {
-                WacStateMachine.Instance.BasebandState = BasebandStates.On;
+                WacStateMachine.Instance.BasebandState = BasebandStates.WiHDOff;
             }
         }
 
@@ -297,7 +303,7 @@ namespace ZalleVia.WAC.BL.Controller
         public void Update(Parameters parameters)
         {
             // Version Info
-            if ((parameters & Parameters.HostVersion) == Parameters.HostVersion)
+            if ((parameters & Parameters.HostAppFWVersion) == Parameters.HostAppFWVersion)
             {
                 string hostAppFWVersion =
                     new GetAmtelVersionCommand().Execute().FWVersion;
@@ -320,12 +326,12 @@ namespace ZalleVia.WAC.BL.Controller
                         WacCache.Instance.VersionInfo.HostAppFWVersion);
             }
 
-            if ((parameters & Parameters.BasebandVersion) == Parameters.BasebandVersion)
+            if ((parameters & Parameters.BasebandFWVersion) == Parameters.BasebandFWVersion)
             {
                 string basebandFWVersion =
                     new GetBasebandVersionCommand().Execute().FWVersion;
 
-                if (basebandFWVersion.Equals(powerOff_str))
+                if (powerOff_str.Equals(basebandFWVersion))
                 {
                     WacCache.Instance.VersionInfo.BasebandFWVersion = null;
                 }
@@ -335,7 +341,7 @@ namespace ZalleVia.WAC.BL.Controller
                 }
             }
 
-            if ((parameters & Parameters.DeviceName) == Parameters.DeviceName)
+            if ((parameters & Parameters.ConnectedDeviceName) == Parameters.ConnectedDeviceName)
             {
                 this.UpdateDeviceName();
             }

@@ -34,9 +34,9 @@ namespace ZalleVia.WAC.BL.Observer
 				_stopRunning = false;
 				while (!_stopRunning)
 				{
-					// Load mode ends the thread directly with return, so "POLLING STOPPED" is not
+					// A firmware upgrade ends the thread directly with return, so "POLLING STOPPED" is not
 					// logged on this path.
-					if (WacStateMachine.Instance.OperationalMode == OperationalModes.Load)
+					if (WacStateMachine.Instance.OperationalMode == OperationalModes.FWUpgrade)
 						return;
 
 					// The device lock is held only for the status query and dispatch, then
@@ -54,22 +54,22 @@ namespace ZalleVia.WAC.BL.Observer
 
 							// Each reading is pushed to the cache and listeners only when the
 							// device reported that status type in CheckedStatus.
-							if ((statusCommand.CheckedStatus & StatusType.BasebandPower) != 0)
+							if (((StatusType)statusCommand.CheckedStatus & StatusType.BasebandOnOff) != 0)
 								new Action(() => UpdateBasebandPowerStatus(statusCommand.BasebandOnOff)).Process(Policy.FireAndForget);
 
-							if ((statusCommand.CheckedStatus & StatusType.VideoConnection) != 0)
+							if (((StatusType)statusCommand.CheckedStatus & StatusType.ConnectionStatus) != 0)
 								new Action(() => UpdateVideoConnectionStatus(statusCommand.VideoConnected)).Process(Policy.FireAndForget);
 
-							if ((statusCommand.CheckedStatus & StatusType.VideoLinkQuality) != 0)
+							if (((StatusType)statusCommand.CheckedStatus & StatusType.VideoLinkQuality) != 0)
 								new Action(() => UpdateVideoLinkQualityStatus(statusCommand.VideoLinkQuality)).Process(Policy.FireAndForget);
 
-							if ((statusCommand.CheckedStatus & StatusType.AssociatedDevice) != 0)
+							if (((StatusType)statusCommand.CheckedStatus & StatusType.SinkAssociated) != 0)
 								new Action(() => UpdateAssociatedDevice(statusCommand.AssociatedDevice)).Process(Policy.FireAndForget);
 
 							// Audio/video formats are read only while the state machine reports
-							// Run and no display switch is in progress; otherwise the cached
+							// Connected and no display switch is in progress; otherwise the cached
 							// formats keep their last values.
-							if (WacStateMachine.Instance.WACState.Value == WACStates.Run && GetDeviceStatusCommand.bDisplaySwitch == false)
+							if (WacStateMachine.Instance.WACState == WACStates.Connected && GetDeviceStatusCommand.bDisplaySwitch == false)
 								new Action(() => UpdateAudioVideoFormat()).Process(Policy.FireAndForget);
 
 						}
@@ -130,22 +130,22 @@ namespace ZalleVia.WAC.BL.Observer
 			WacStateMachine stateMachine = WacStateMachine.Instance;
 			GetDeviceStatusCommand statusCommand = new GetDeviceStatusCommand();
 			// Apply all status types
-			statusCommand.StatusTypes = StatusType.BasebandPower |
-											StatusType.VideoConnection |
-											StatusType.AssociatedDevice |
+			statusCommand.StatusTypes = StatusType.BasebandOnOff |
+											StatusType.ConnectionStatus |
+											StatusType.SinkAssociated |
 											StatusType.VideoLinkQuality;
 
-			// Link quality is requested only in the Init or Run states.
-			if (stateMachine.WACState != WACStates.Init && stateMachine.WACState != WACStates.Run )
+			// Link quality is requested only in the Connecting or Connected states.
+			if (stateMachine.WACState != WACStates.Connecting && stateMachine.WACState != WACStates.Connected )
 			{
 				// Remove VideoLinkQuality
 				statusCommand.StatusTypes &= ~StatusType.VideoLinkQuality;
 			}
 			// The paired device is requested only while the baseband is running.
-			if (stateMachine.BasebandState != BasebandStates.Run)
+			if (stateMachine.BasebandState != BasebandStates.WiHDOn)
 			{
 				// Remove AssociatedDevice StatusType
-				statusCommand.StatusTypes &= ~StatusType.AssociatedDevice;
+				statusCommand.StatusTypes &= ~StatusType.SinkAssociated;
 			}
 
 			statusCommand.Execute();

@@ -23,10 +23,10 @@ namespace ZalleVia.WAC.BL.UpgradeManager
 		{
 			LogHelpers.LogInformation("Preparing to upgrade Host App");
 			// Bootloader mode must be reached before the reset pin and erase commands are sent.
-			EnsureMode(HostMode.Bootloader);
+			EnsureMode(HostMode.BootLoader);
 			new SetBasebandResetPinFWCommand()
 			{
-				ResetPin = ResetPin.SetLow_ResetBaseband
+				ResetPin = ResetPin.Set
 			}.Execute();
 			new EraseFlashCommand().Execute();
 		} 
@@ -35,8 +35,9 @@ namespace ZalleVia.WAC.BL.UpgradeManager
 			LogHelpers.LogInformation("Restoring Device after Host App Upgrade");
 			new SetBasebandResetPinFWCommand()
 			{
-				ResetPin = ResetPin.Clear_ResetBaseband
+				ResetPin = ResetPin.Release
 			}.Execute();
+			EnsureMode(HostMode.HostApplication);
 		}
 	}
 }

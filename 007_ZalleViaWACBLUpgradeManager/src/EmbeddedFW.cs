@@ -6,7 +6,7 @@ namespace ZalleVia.WAC.BL.UpgradeManager
 	public class EmbeddedFW
 	{
 		/// <summary>
-		/// Only switches between Operational and Bootloader; any other pair of current and wanted
+		/// Only switches between the host application and the boot loader; any other pair of current and wanted
 		/// mode throws.
 		/// </summary>
 		protected void EnsureMode(HostMode newMode)
@@ -17,18 +17,16 @@ namespace ZalleVia.WAC.BL.UpgradeManager
 			if (command.HostMode != newMode)
 			{
 				LogHelpers.LogVerbose(string.Format("Entering {0} mode...", newMode));
-				if (command.HostMode == HostMode.Operational
-					&& newMode == HostMode.Bootloader)
+				if (command.HostMode == HostMode.HostApplication
+					&& newMode == HostMode.BootLoader)
 				{
-					// From Operational, a reset is what leads into Bootloader here.
-					new ResetCommand().Execute();
-				}
-				else if (command.HostMode == HostMode.Bootloader
-					&& newMode == HostMode.Operational)
-				{
-					// From Bootloader, GotoBootloaderCommand is the step used to reach
-					// Operational.
 					new GotoBootloaderCommand().Execute();
+				}
+				else if (command.HostMode == HostMode.BootLoader
+					&& newMode == HostMode.HostApplication)
+				{
+					// From the boot loader, a reset starts the host application.
+					new ResetCommand().Execute();
 				}
 				else
 				{

@@ -91,9 +91,8 @@ namespace ZalleVia.WAC.BL.UpgradeManager
 		/// </summary>
 		private void FillBuffer(int offset, int size, string filename, out byte[] buffer)
 		{
-            // OpenOrCreate with read-only access throws if the file is missing, since creating
-            // needs write access.
-            using (var inputFileStream = new FileStream(filename, FileMode.OpenOrCreate, FileAccess.Read))
+            // A missing package throws FileNotFoundException.
+            using (var inputFileStream = new FileStream(filename, FileMode.Open, FileAccess.Read))
             {
                 try
                 {

@@ -114,10 +114,10 @@ namespace ZalleVia.WAC.BL.UpgradeManager
 			success = false;
 			// Stays in Error until FinalizeUpgrade sets Normal, so an exception leaves Error only
 			// if finalizing completes.
-			WacStateMachine.Instance.OperationalMode = OperationalModes.Error;
+			WacStateMachine.Instance.OperationalMode = OperationalModes.FWUpgrade;
 			LogHelpers.LogInformation("Updating Embedded FW...");
 			
-			WacCache.Instance.Clear(Parameters.VersionInfo);
+			WacCache.Instance.Clear(Parameters.HostAppFWVersion | Parameters.BasebandFWVersion);
 			// let other observers know things are indeterminate
 			// because access to the device will be lost
 			WacStateMachine.Instance.Clear();
@@ -186,19 +186,19 @@ namespace ZalleVia.WAC.BL.UpgradeManager
 			FirePercentTransfered(100);
 			// update status
 			DelegateExtensions.Process(
-				() => WacController.Instance.Update(Parameters.BasebandInfo)
+				() => WacController.Instance.Update(Parameters.BasebandFWVersion)
 				, Policy.Swallow
 				, () => WacCache.Instance.VersionInfo.BasebandFWVersion = null
 				);
 
 			DelegateExtensions.Process(
-				() => WacController.Instance.Update(Parameters.HostAppInfo)
+				() => WacController.Instance.Update(Parameters.HostAppFWVersion)
 				, Policy.Swallow
 				, () => WacCache.Instance.VersionInfo.HostAppFWVersion = null
 				);
 
 			WacObserver.Run();
-			WacStateMachine.Instance.OperationalMode = OperationalModes.Normal;
+			WacStateMachine.Instance.OperationalMode = OperationalModes.UserMode;
 			LogHelpers.LogInformation("Upgrade completed->" + success);
 		}
 

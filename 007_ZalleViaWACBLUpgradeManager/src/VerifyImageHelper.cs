@@ -58,9 +58,8 @@ namespace ZalleVia.WAC.BL.UpgradeManager
 			// Relies on both lists skipping the same empty offsets so indexes stay aligned.
 			for (var i = 0; i < values.Length; i++)
 			{
-				// The local CRC is a decimal string and the device value is hex without a prefix,
-				// so both go through GetLongFromHex before comparing.
-				if (values[i].GetLongFromHex() != ("0x" + retrievedValues[i]).GetLongFromHex())
+				// The local CRC is a decimal string and the device value is hex without a prefix.
+				if (long.Parse(values[i]) != ("0x" + retrievedValues[i]).GetLongFromHex())
 				{
 					resultList.Add(false);
 				}
@@ -76,17 +75,17 @@ namespace ZalleVia.WAC.BL.UpgradeManager
 
 		private string[] GenerateCRCValues(string[] offsets, string[] blocksizes, string filename, EmbeddedFwType embeddedFwType)
 		{
-			using (var inputFileStream = new FileStream(filename, FileMode.OpenOrCreate, FileAccess.Read))
+			using (var inputFileStream = new FileStream(filename, FileMode.Open, FileAccess.Read))
 			{
 				try
 				{
-					// Loads the whole package; offsets index into this buffer directly, so no
-					// start index is added for either type.
+					// Loads the package from the image's start: the host image lies at 0x240000,
+					// as UpgradeHostAppFWHelper writes it; offsets index into this buffer.
 					var myData = new byte[inputFileStream.Length];
 					var startIndex = 0;
 					if (embeddedFwType == EmbeddedFwType.Host)
 					{
-						startIndex = 0x000000;
+						startIndex = 0x240000;
 					}
 					inputFileStream.Position = startIndex;
 					// Read may return fewer bytes than asked; unread bytes remain zero and change

@@ -21,8 +21,8 @@ namespace ZalleVia.WAC.BL.WACCommands
                 //allow the WiHD baseband mcu to receive commands after reset is finished
                 Thread.Sleep(3000);
 
-                //  - In terms of the gui we will latch wacState to WaitingForSink when
-                //      we read VIDEO_CONNECTED== 1    
+                //  - Cancelling the connect sets wacState to CancellingOperation, which ends
+                //      the wait for VIDEO_CONNECTED== 1
                 WacStateMachine.Instance.WacStateChanged += WacStateChanged;
                 
                 try
@@ -64,12 +64,12 @@ namespace ZalleVia.WAC.BL.WACCommands
        }
 
         /// <summary>
-        /// Reaching WaitingForSink ends the wait early, which surfaces as
+        /// Reaching CancellingOperation ends the wait early, which surfaces as
         /// OperationCanceledException in OnExecute.
         /// </summary>
         private void WacStateChanged(WACStates? state, WACStates? oldState)
         {
-            if (state == WACStates.WaitingForSink)
+            if (state == WACStates.CancellingOperation)
             {
                 // we need to stop waiting for "SinkAssociated" as the VIDEO_CONNECTED status is controlled by sink (TV)
                 CancelWaitForResult();
@@ -99,12 +99,12 @@ namespace ZalleVia.WAC.BL.WACCommands
 
         protected override void UpdateStateAfterExecution()
         {
-            WacStateMachine.Instance.WACState = WACStates.NotConnected;
+            WacStateMachine.Instance.WACState = WACStates.Connected;
         }
 
         protected override void UpdateStateOnFailure(Exception ex)
         {
-            WacStateMachine.Instance.WACState = WACStates.Failed;
+            WacStateMachine.Instance.WACState = WACStates.Disconnected;
         }
 
         /// <summary>
@@ -113,8 +113,8 @@ namespace ZalleVia.WAC.BL.WACCommands
         /// </summary>
         protected override void CheckStateBeforeExecution()
         {
-            if (WacStateMachine.Instance.WACState != WACStates.Failed ||
-                WacStateMachine.Instance.WiHDOnSubState != WiHDOnSubStates.Disassociated)
+            if (WacStateMachine.Instance.WACState != WACStates.Disconnected ||
+                WacStateMachine.Instance.WiHDOnSubState != WiHDOnSubStates.Associated)
             {
                 throw new ApplicationException("Must be disconnected and associated to issue command");                                
             }

@@ -37,12 +37,12 @@ namespace ZalleVia.WAC.BL.WACCommands
         //  must be forced. 
         protected override void UpdateStateBeforeExecution()
         {
-            WacStateMachine.Instance.WACState = WACStates.Transitioning;
+            WacStateMachine.Instance.WACState = WACStates.Disconnecting;
         }
 
         protected override void UpdateStateAfterExecution()
         {
-            WacStateMachine.Instance.WACState = WACStates.ConnectionReady;
+            WacStateMachine.Instance.WACState = WACStates.Disconnected;
         }
 
         protected override void UpdateStateOnFailure(Exception ex)

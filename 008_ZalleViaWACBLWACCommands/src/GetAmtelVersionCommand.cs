@@ -21,8 +21,8 @@ namespace ZalleVia.WAC.BL.WACCommands
         }
 
         /// <summary>
-        /// Null or empty gives None; text containing "SIMG, PKG" gives AppMode; anything else gives
-        /// Unknown.
+        /// Null or empty gives None; text containing "SIMG, PKG" gives HostApplication, the boot
+        /// loader's "SB_HOST_BOOTLOADER_" gives BootLoader; anything else gives Unknown.
         /// </summary>
         public static HostMode GetHostMode(string version)
         {
@@ -33,7 +33,12 @@ namespace ZalleVia.WAC.BL.WACCommands
 
             if (version.Contains("SIMG, PKG"))
             {
-                return HostMode.AppMode;
+                return HostMode.HostApplication;
+            }
+
+            if (version.Contains("SB_HOST_BOOTLOADER_"))
+            {
+                return HostMode.BootLoader;
             }
 
             return HostMode.Unknown;

@@ -13,7 +13,7 @@ namespace ZalleVia.WAC.BL.WACCommands
             // The OnOff value is sent as its integer value in text form.
             new SetNVRamParameterFWCommand()
             {
-                parameter = NVRamParameter.MonitorZalleviaBaseband,
+                parameter = NVRamParameter.MonitorHeartbeat,
                 SettingValue = ((int)HeartbeatMonitoringOnOff).ToString(),
             }.Execute();
         }

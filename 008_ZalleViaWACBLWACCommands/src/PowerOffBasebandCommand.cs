@@ -13,26 +13,26 @@ namespace ZalleVia.WAC.BL.WACCommands
         {
             new SetNVRamParameterFWCommand()
             {
-                parameter = NVRamParameter.PowerOffBaseband,
+                parameter = NVRamParameter.PowerState,
                 SettingValue = "1",
             }.Execute();
         }
 
 		protected override void UpdateStateBeforeExecution()
         {
-            WacStateMachine.Instance.BasebandState = BasebandStates.PendingPowerChange;
+            WacStateMachine.Instance.BasebandState = BasebandStates.InTransition;
         }
 
         protected override void UpdateStateAfterExecution()
         {
-            WacStateMachine.Instance.BasebandState = BasebandStates.Off;
+            WacStateMachine.Instance.BasebandState = BasebandStates.WiHDOff;
         }
 
         protected override void UpdateStateOnFailure(Exception ex)
         {
             // A failure leaves the real power state unknown, so the state is Unknown rather than
             // On.
-            WacStateMachine.Instance.BasebandState = BasebandStates.Unknown;
+            WacStateMachine.Instance.BasebandState = BasebandStates.InTransition;
         }
 
         protected override void CheckStateBeforeExecution()

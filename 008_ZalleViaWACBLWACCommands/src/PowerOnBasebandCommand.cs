@@ -15,7 +15,7 @@ namespace ZalleVia.WAC.BL.WACCommands
         {
             new SetNVRamParameterFWCommand()
             {
-                parameter = NVRamParameter.PowerOffBaseband,
+                parameter = NVRamParameter.PowerState,
                 SettingValue = "0",
             }.Execute();
 
@@ -25,7 +25,7 @@ namespace ZalleVia.WAC.BL.WACCommands
 
 		protected override void UpdateStateBeforeExecution()
 		{
-            WacStateMachine.Instance.BasebandState = BasebandStates.PendingPowerChange;
+            WacStateMachine.Instance.BasebandState = BasebandStates.InTransition;
 		}
 
         protected override void UpdateStateAfterExecution()
@@ -33,12 +33,12 @@ namespace ZalleVia.WAC.BL.WACCommands
         }
 
         /// <summary>
-        /// A failure leaves the baseband recorded as Off. A success leaves it PendingPowerChange,
+        /// A failure leaves the baseband recorded as Off. A success leaves it InTransition, until the observer reads the power,
         /// because UpdateStateAfterExecution is empty.
         /// </summary>
         protected override void UpdateStateOnFailure(Exception ex)
         {
-            WacStateMachine.Instance.BasebandState = BasebandStates.Off;
+            WacStateMachine.Instance.BasebandState = BasebandStates.WiHDOff;
         }
 
         protected override void CheckStateBeforeExecution()

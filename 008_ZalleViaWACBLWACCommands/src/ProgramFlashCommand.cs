@@ -19,7 +19,7 @@ namespace ZalleVia.WAC.BL.WACCommands
 
         public ProgramFlashCommand(EmbeddedFwType fwType)
         {
-            _flashCommand = (fwType == EmbeddedFwType.Bb) 
+            _flashCommand = (fwType == EmbeddedFwType.Baseband) 
                 ? new UpgradeBasebandFlashFWCommand() 
                 : (ProgramFlashFWCommand)new UpgradeAmtelFlashFWCommand();
         }

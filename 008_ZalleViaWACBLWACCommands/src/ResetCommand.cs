@@ -16,9 +16,9 @@ namespace ZalleVia.WAC.BL.WACCommands
                             CurrentHostMode = currentHostMode
                         });
 
-            // After reconnecting, the device must report AppMode, whatever mode it started in.
+            // After reconnecting, the device must report HostApplication, whatever mode it started in.
             if (new GetAmtelVersionCommand().Execute().HostMode
-                != HostMode.AppMode)
+                != HostMode.HostApplication)
             {
                 throw new ApplicationException("Expected to be in Host App Mode");
             }

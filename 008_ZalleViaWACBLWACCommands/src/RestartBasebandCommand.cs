@@ -13,8 +13,8 @@ namespace ZalleVia.WAC.BL.WACCommands
         {
             // Activate must come before deactivate so the chip is held in reset and then released
             // to restart.
-            new SetBasebandResetPinFWCommand { ResetPin = ResetPin.Activated}.Execute();
-            new SetBasebandResetPinFWCommand { ResetPin = ResetPin.DeActivated }.Execute();
+            new SetBasebandResetPinFWCommand { ResetPin = ResetPin.Set}.Execute();
+            new SetBasebandResetPinFWCommand { ResetPin = ResetPin.Release }.Execute();
         }
 
         protected override void CheckStateBeforeExecution()

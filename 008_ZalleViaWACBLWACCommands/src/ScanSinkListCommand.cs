@@ -76,7 +76,7 @@ namespace ZalleVia.WAC.BL.WACCommands
         /// </summary>
         protected override void CheckStateBeforeExecution()
         {
-            if (WacStateMachine.Instance.WACState != WACStates.ConnectionReady)
+            if (WacStateMachine.Instance.WACState != WACStates.Disconnected)
             {
                 throw new ApplicationException("Must be disconnected to issue command");
             }

@@ -16,7 +16,7 @@ namespace ZalleVia.WAC.BL.WACCommands
 
         protected override void CheckStateBeforeExecution()
         {
-            if (WacStateMachine.Instance.WACState != WACStates.Failed) 
+            if (WacStateMachine.Instance.WACState != WACStates.Disconnected) 
             {
                 throw new ApplicationException("Must be disconnected to issue command");
             }

@@ -27,7 +27,7 @@ namespace ZalleVia.WAC.BL.WACCommands
         /// </summary>
         protected override void UpdateStateBeforeExecution()
         {
-            WacStateMachine.Instance.WiHDOnSubState = WiHDOnSubStates.NotReady;
+            WacStateMachine.Instance.WiHDOnSubState = WiHDOnSubStates.NotAssociated;
             WacCache.Instance.DeviceStatus.AssociatedDevice = null;
         }
 
@@ -40,7 +40,7 @@ namespace ZalleVia.WAC.BL.WACCommands
 
         protected override void UpdateStateOnFailure(Exception ex)
         {
-            WacStateMachine.Instance.WiHDOnSubState = WiHDOnSubStates.NotReady;
+            WacStateMachine.Instance.WiHDOnSubState = WiHDOnSubStates.NotAssociated;
             WacCache.Instance.DeviceStatus.AssociatedDevice = null;
         }
 

@@ -69,7 +69,7 @@ namespace ZalleVia.WAC.BL.WACCommands
         /// </summary>
         private void ExecuteCommand()
         {
-            if (WacStateMachine.Instance.OperationalMode != OperationalModes.Manual)
+            if (WacStateMachine.Instance.OperationalMode != OperationalModes.FWUpgrade)
             {
                 CheckStateBeforeExecution();
             }
@@ -78,14 +78,14 @@ namespace ZalleVia.WAC.BL.WACCommands
             // without UpdateStateOnFailure.
             try
             {
-                if (WacStateMachine.Instance.OperationalMode != OperationalModes.Manual)
+                if (WacStateMachine.Instance.OperationalMode != OperationalModes.FWUpgrade)
                 {
                     UpdateStateBeforeExecution();
                 }
 
                 OnExecute();
 
-                if (WacStateMachine.Instance.OperationalMode != OperationalModes.Manual)
+                if (WacStateMachine.Instance.OperationalMode != OperationalModes.FWUpgrade)
                 {
                     UpdateStateAfterExecution();
                 }

@@ -108,6 +108,15 @@ namespace AdapterStandIn
             SendDebugCommand("InsertPort");
         }
 
+        /// <summary>
+        /// After a mode change the adapter comes back on the bus: the debug port says so.
+        /// </summary>
+        private void Reenumerate()
+        {
+            SendDebugCommand("RemovePort");
+            SendDebugCommand("InsertPort");
+        }
+
         private void SendDebugCommand(string command)
         {
             if (debugPort != null)
@@ -217,6 +226,7 @@ namespace AdapterStandIn
                         connected = false;
                         return "OK";
                     case "disable_autosleep":
+                    case "log_off":
                     case "set_manual_mode":
                     case "nvram_update_flag":
                     case "nvram_update_val":
@@ -233,13 +243,13 @@ namespace AdapterStandIn
                         return string.Format("{0} {1:X8}", command, Crc32(HostFlash, Hex(argument), Hex(words[2])));
                     case "gotobootloader":
                         bootLoader = true;
+                        Reenumerate();
                         return "OK";
                     case "usb_reset":
                     case "reset":
                         bootLoader = false;
                         connected = false;
-                        SendDebugCommand("RemovePort");
-                        SendDebugCommand("InsertPort");
+                        Reenumerate();
                         return null;
                     default:
                         return "ERR unknown command";
