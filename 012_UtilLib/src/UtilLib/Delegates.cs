@@ -37,6 +37,11 @@ namespace UtilLib
     public delegate void CallBackFuncString(ref string aData);
 
     /// <summary>
+    /// A progress report: the percentage done and its message.
+    /// </summary>
+    public delegate void CallBackFuncIntString(int aPercentage, string aMessage);
+
+    /// <summary>
     /// Returns nothing; results come back through the ref parameters buffer, lengthTransferred and
     /// success.
     /// </summary>

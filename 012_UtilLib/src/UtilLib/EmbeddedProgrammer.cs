@@ -59,6 +59,7 @@ namespace UtilLib
 
             switch (mEmbeddedProgrammingIntf)
             {
+                case EMBEDDED_PROGRAMMING_INTF.SPI:
                 case EMBEDDED_PROGRAMMING_INTF.SPI_DIRECT:
                     {
                         ArrayList aBuffer = new ArrayList();

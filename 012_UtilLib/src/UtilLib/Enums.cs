@@ -208,6 +208,7 @@ namespace UtilLib
         EMBEDDED_UART_RAW = 3,
         BOOTLOADER_I2C = 4,
         BOOTLOADER_UART = 5,
+        SPI = 6,
     }
 
     /// <summary>
@@ -250,6 +251,23 @@ namespace UtilLib
     {
         CYCLOPS = 0,
         PC_COMM_PORT = 1,
+        FTDI_USB = CYCLOPS,
+        USB_BUS = PC_COMM_PORT,
+    }
+
+    /// <summary>
+    /// The host's tasks that send log lines; GetHostModuleName gives each its label.
+    /// </summary>
+    public enum HostRxNotification : int
+    {
+        eCTL_TASK = 0,
+        eCEC_TASK = 1,
+        eDEBUG_TASK = 2,
+        eHDCP_TASK = 3,
+        eDRIVER = 4,
+        eHDMI_TASK = 5,
+        eOSSV_TASK = 6,
+        eWIHD_TASK = 7,
     }
 
     public enum I2C_INTERFACE_DEVICE : int

@@ -6,6 +6,7 @@ using System.Management;
 using System.IO;
 using System.Windows.Forms;
 using System.Net.NetworkInformation;
+using ZalleVia.WAC.Common;
 using Microsoft.Win32;
 
 namespace UtilLib

@@ -866,7 +866,7 @@ namespace UtilLib
             // Emits one character per bit, starting from the mask value of DEBUG_MODULE_WIRELESS
             // and shifting down to bit 0. The string length therefore depends on that constant's
             // highest set bit.
-            for (int j = DEBUG_MODULE_WIRELESS; j != 0; j >>= 1)
+            for (int j = (int)DEBUG_MODULE_WIRELESS; j != 0; j >>= 1)
             {
      
                 if ((b & j) == 0)

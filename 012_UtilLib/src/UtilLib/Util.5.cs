@@ -12,7 +12,6 @@ using Microsoft.Win32;
 using System.Drawing.Printing;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using UsbLib;
 using FTD2XX_NET;
 
 namespace UtilLib

@@ -17,7 +17,6 @@ using System.IO.Ports;
 
 //For FTDI cat.
 using FTD2XX_NET;
-using AirTightTest;
 
 namespace UtilLib
 {
@@ -31,7 +30,7 @@ namespace UtilLib
         /// aOpCode == OpCode of the received frame to synthesize the dispatcher format.
         /// aBuffer == byte array which has non dispatcher formatted data.
         /// aResultList == byte list to hold the output dispatcher formatted data.
-        public static void GetInDispatcherFormatForObsaria(uint aOpCode, ref byte[] aBuffer, ref ArrayList aResultList)
+        public static void GetInDispatcherFormatForNxp(uint aOpCode, ref byte[] aBuffer, ref ArrayList aResultList)
         {
             // The frame built here is: one sync byte 0x55, eight fixed bytes, a 4-byte big-endian
             // count of everything in lHeader, the 16-byte header, the payload, and a 2-byte
