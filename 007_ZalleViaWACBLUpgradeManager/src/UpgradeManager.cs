@@ -112,7 +112,7 @@ namespace ZalleVia.WAC.BL.UpgradeManager
 		private void Upgrade(string upgradePackagePath, bool hostApp, bool baseband)
 		{
 			success = false;
-			// Stays in Error until FinalizeUpgrade sets Normal, so an exception leaves Error only
+			// Stays in FWUpgrade until FinalizeUpgrade sets UserMode, so an exception leaves FWUpgrade only
 			// if finalizing completes.
 			WacStateMachine.Instance.OperationalMode = OperationalModes.FWUpgrade;
 			LogHelpers.LogInformation("Updating Embedded FW...");

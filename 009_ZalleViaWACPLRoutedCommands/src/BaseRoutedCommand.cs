@@ -157,7 +157,7 @@ namespace ZalleVia.WAC.PL.RoutedCommands
         {
             // When not connected no question is asked and the caller proceeds; when connected, any
             // answer but Yes cancels.
-            if (WacStateMachine.Instance.WACState == WACStates.connected)
+            if (WacStateMachine.Instance.WACState == WACStates.Connected)
             {
                 if (MessageBoxExtensions.ShowQuestion(WacMessageId.ConfirmDisconnect) == MessageBoxResult.Yes)
                     return true;

@@ -35,8 +35,8 @@ namespace ZalleVia.WAC.PL.RoutedCommands
             try
             {
                 return !(_cancellingConnect) && 
-                       WacStateMachine.Instance.OperationalMode == OperationalModes.CONNECT &&
-                        WacStateMachine.Instance.WACState == WACStates.connecting;
+                       WacStateMachine.Instance.OperationalMode == OperationalModes.UserMode &&
+                        WacStateMachine.Instance.WACState == WACStates.Connecting;
             }
             catch (Exception)
             {
@@ -57,7 +57,7 @@ namespace ZalleVia.WAC.PL.RoutedCommands
             RunInBackground
                 // Do this work in background
                 (
-                ()=> WacStateMachine.Instance.WACState = WACStates.disconnected,
+                ()=> WacStateMachine.Instance.WACState = WACStates.CancellingOperation,
                 // If there's an error then run this function on the main thread
                 ex => HandleException(ex),
                 // Display a busy mouse cursor whilst doing this

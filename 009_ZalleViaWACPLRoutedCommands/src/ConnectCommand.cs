@@ -23,10 +23,10 @@ namespace ZalleVia.WAC.PL.RoutedCommands
         {
             base.EndExecuting();
             
-            // After a connect the cursor is cleared here unless the state is disconnected. This
-            // method hides the base one rather than overriding it, so only calls through this type
-            // reach it.
-            if (WacStateMachine.Instance.WACState != WACStates.disconnected)
+            // After a connect the cursor is cleared here unless the state is CancellingOperation.
+            // This method hides the base one rather than overriding it, so only calls through this
+            // type reach it.
+            if (WacStateMachine.Instance.WACState != WACStates.CancellingOperation)
                 Mouse.OverrideCursor = null;
         }
 
@@ -53,14 +53,14 @@ namespace ZalleVia.WAC.PL.RoutedCommands
                 // The null checks come before each .Value read; any other exception while reading
                 // the state makes the button disabled instead of throwing.
                 return CanExecute() && 
-                       WacStateMachine.Instance.OperationalMode == OperationalModes.CONNECT && 
+                       WacStateMachine.Instance.OperationalMode == OperationalModes.UserMode && 
                        WacStateMachine.Instance.WACState != null &&
-                       WacStateMachine.Instance.WACState.Value == WACStates.idle && 
+                       WacStateMachine.Instance.WACState.Value == WACStates.Disconnected && 
                        WacStateMachine.Instance.BasebandState != null &&
-                       WacStateMachine.Instance.BasebandState.Value == BasebandStates.ON &&
+                       WacStateMachine.Instance.BasebandState.Value == BasebandStates.WiHDOn &&
                        WacStateMachine.Instance.WiHDOnSubState != null &&
                        WacCache.Instance.IsAssociated &&
-                       (WacStateMachine.Instance.WiHDOnSubState.Value == WiHDOnSubStates.ASSOCIATION_FOUND ||
+                       (WacStateMachine.Instance.WiHDOnSubState.Value == WiHDOnSubStates.Associated ||
                        !String.IsNullOrEmpty(WacCache.Instance.SelectedAssociation));
             }
             catch (Exception)

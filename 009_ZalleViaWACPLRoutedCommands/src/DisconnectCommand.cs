@@ -19,8 +19,8 @@ namespace ZalleVia.WAC.PL.RoutedCommands
             try
             {
                 return CanExecute() && 
-                       WacStateMachine.Instance.OperationalMode == OperationalModes.CONNECT && 
-                        WacStateMachine.Instance.WACState == WACStates.connected;
+                       WacStateMachine.Instance.OperationalMode == OperationalModes.UserMode && 
+                        WacStateMachine.Instance.WACState == WACStates.Connected;
             }
             catch (Exception)
             {

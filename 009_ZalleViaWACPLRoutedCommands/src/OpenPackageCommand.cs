@@ -19,17 +19,17 @@ namespace ZalleVia.WAC.PL.RoutedCommands
         {
             try
             {
-                // In Unipkg host mode a package can be picked in any state, even while another
+                // In BootLoader host mode a package can be picked in any state, even while another
                 // command runs.
-                if (WacCache.Instance.VersionInfo.HostMode == HostMode.Unipkg)
+                if (WacCache.Instance.VersionInfo.HostMode == HostMode.BootLoader)
                     return true;
                 else 
                     return CanExecute() &&
-                           ZalleVia.WAC.BL.StateMachine.WacStateMachine.Instance.OperationalMode == ZalleVia.WAC.BL.StateMachine.OperationalModes.CONNECT &&
+                           ZalleVia.WAC.BL.StateMachine.WacStateMachine.Instance.OperationalMode == ZalleVia.WAC.BL.StateMachine.OperationalModes.UserMode &&
                             ZalleVia.WAC.BL.StateMachine.WacStateMachine.Instance.WACState != null &&
-                           ((ZalleVia.WAC.BL.StateMachine.WacStateMachine.Instance.WACState != null && ZalleVia.WAC.BL.StateMachine.WacStateMachine.Instance.WACState == ZalleVia.WAC.BL.StateMachine.WACStates.idle) ||
-                           (ZalleVia.WAC.BL.StateMachine.WacStateMachine.Instance.WACState != null && ZalleVia.WAC.BL.StateMachine.WacStateMachine.Instance.WACState == ZalleVia.WAC.BL.StateMachine.WACStates.connected)) &&
-                           ZalleVia.WAC.BL.StateMachine.WacStateMachine.Instance.BasebandState == ZalleVia.WAC.BL.StateMachine.BasebandStates.ON;
+                           ((ZalleVia.WAC.BL.StateMachine.WacStateMachine.Instance.WACState != null && ZalleVia.WAC.BL.StateMachine.WacStateMachine.Instance.WACState == ZalleVia.WAC.BL.StateMachine.WACStates.Disconnected) ||
+                           (ZalleVia.WAC.BL.StateMachine.WacStateMachine.Instance.WACState != null && ZalleVia.WAC.BL.StateMachine.WacStateMachine.Instance.WACState == ZalleVia.WAC.BL.StateMachine.WACStates.Connected)) &&
+                           ZalleVia.WAC.BL.StateMachine.WacStateMachine.Instance.BasebandState == ZalleVia.WAC.BL.StateMachine.BasebandStates.WiHDOn;
             }
             catch (Exception)
             {

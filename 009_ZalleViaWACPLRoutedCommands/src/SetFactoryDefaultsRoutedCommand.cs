@@ -20,10 +20,10 @@ namespace ZalleVia.WAC.PL.RoutedCommands
             try
             {
                 return CanExecute() && 
-                       WacStateMachine.Instance.OperationalMode == OperationalModes.CONNECT && 
-                       ((WacStateMachine.Instance.WACState != null && WacStateMachine.Instance.WACState == WACStates.idle) || 
-                       (WacStateMachine.Instance.WACState != null && WacStateMachine.Instance.WACState == WACStates.connected)) &&
-                       WacStateMachine.Instance.BasebandState == BasebandStates.ON;
+                       WacStateMachine.Instance.OperationalMode == OperationalModes.UserMode && 
+                       ((WacStateMachine.Instance.WACState != null && WacStateMachine.Instance.WACState == WACStates.Disconnected) || 
+                       (WacStateMachine.Instance.WACState != null && WacStateMachine.Instance.WACState == WACStates.Connected)) &&
+                       WacStateMachine.Instance.BasebandState == BasebandStates.WiHDOn;
             }
             catch (Exception)
             {
@@ -56,7 +56,7 @@ namespace ZalleVia.WAC.PL.RoutedCommands
                 {
                     // Disconnect first, then reset; the reset runs only if the disconnect did not
                     // throw.
-                    if (WacStateMachine.Instance.WACState == WACStates.connected)
+                    if (WacStateMachine.Instance.WACState == WACStates.Connected)
                         new DisconnectDeviceCommand().Execute();
                     new SetFactoryDefaultsCommand().Execute();
                 },

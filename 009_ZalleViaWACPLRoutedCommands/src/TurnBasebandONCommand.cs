@@ -21,10 +21,10 @@ namespace ZalleVia.WAC.PL.RoutedCommands
             try
             {
                 return CanExecute() && 
-                       WacStateMachine.Instance.OperationalMode == OperationalModes.CONNECT && 
+                       WacStateMachine.Instance.OperationalMode == OperationalModes.UserMode && 
                        WacStateMachine.Instance.WACState != null && 
-                       WacStateMachine.Instance.WACState == WACStates.idle &&
-                       WacStateMachine.Instance.BasebandState == BasebandStates.OFF;
+                       WacStateMachine.Instance.WACState == WACStates.Disconnected &&
+                       WacStateMachine.Instance.BasebandState == BasebandStates.WiHDOff;
             }
             catch (Exception ex)
             {
@@ -38,7 +38,7 @@ namespace ZalleVia.WAC.PL.RoutedCommands
 
         public override void Execute(object parameter)
         {
-            // No connected check is needed: CanExecute only allows this while idle.
+            // No connected check is needed: CanExecute only allows this while disconnected.
             if (!BeginExecuting())
                 return;
 
@@ -49,7 +49,7 @@ namespace ZalleVia.WAC.PL.RoutedCommands
                 {
                     new PowerOnBasebandCommand().Execute();
                     // Runs only when the power-on returned without throwing.
-                    WacController.Instance.Update(Parameters.ZalleViaLibApiBasebandOnSetSL4A);
+                    WacController.Instance.Update(Parameters.BasebandFWVersion);
                 },
                 // If there's an error then run this function on the main thread
                 ex => HandleException(ex),

@@ -21,10 +21,10 @@ namespace ZalleVia.WAC.PL.RoutedCommands
             try
             {
                 return CanExecute() && 
-                       WacStateMachine.Instance.OperationalMode == OperationalModes.CONNECT && 
-                       (WacStateMachine.Instance.WACState != null && (WacStateMachine.Instance.WACState == WACStates.idle ||
-                       WacStateMachine.Instance.WACState == WACStates.connected)) &&
-                       WacStateMachine.Instance.BasebandState == BasebandStates.ON;
+                       WacStateMachine.Instance.OperationalMode == OperationalModes.UserMode && 
+                       (WacStateMachine.Instance.WACState != null && (WacStateMachine.Instance.WACState == WACStates.Disconnected ||
+                       WacStateMachine.Instance.WACState == WACStates.Connected)) &&
+                       WacStateMachine.Instance.BasebandState == BasebandStates.WiHDOn;
             }
             catch (Exception)
             {
@@ -49,11 +49,11 @@ namespace ZalleVia.WAC.PL.RoutedCommands
                 {
                     // Drops the link first; the baseband is powered off only if the disconnect
                     // succeeds.
-                    if (WacStateMachine.Instance.WACState == WACStates.connected)
+                    if (WacStateMachine.Instance.WACState == WACStates.Connected)
                        new DisconnectDeviceCommand().Execute();
                     new PowerOffBasebandCommand().Execute();
                     // Runs only after the power-off returned without throwing.
-                    WacController.Instance.Update(Parameters.ZalleViaLibApiBasebandOffSetSL4A);
+                    WacController.Instance.Update(Parameters.BasebandFWVersion);
                 },
                 ex => HandleException(ex),
                 () => this.EndExecuting()

@@ -20,10 +20,10 @@ namespace ZalleVia.WAC.PL.RoutedCommands
             try
             {
                 return CanExecute() && 
-                       WacStateMachine.Instance.OperationalMode == OperationalModes.CONNECT && 
-                       WacStateMachine.Instance.BasebandState == BasebandStates.ON && 
-                       ((WacStateMachine.Instance.WACState != null && WacStateMachine.Instance.WACState == WACStates.idle) || 
-                       (WacStateMachine.Instance.WACState != null && WacStateMachine.Instance.WACState == WACStates.connected));
+                       WacStateMachine.Instance.OperationalMode == OperationalModes.UserMode && 
+                       WacStateMachine.Instance.BasebandState == BasebandStates.WiHDOn && 
+                       ((WacStateMachine.Instance.WACState != null && WacStateMachine.Instance.WACState == WACStates.Disconnected) || 
+                       (WacStateMachine.Instance.WACState != null && WacStateMachine.Instance.WACState == WACStates.Connected));
             }
             catch (Exception)
             {
@@ -49,11 +49,12 @@ namespace ZalleVia.WAC.PL.RoutedCommands
                 (
                 () =>
                 {
-                    // An active link is dropped first so the receiver list is read while idle.
-                    if (WacStateMachine.Instance.WACState == WACStates.connected)
+                    // An active link is dropped first so the receiver list is read while
+                    // disconnected.
+                    if (WacStateMachine.Instance.WACState == WACStates.Connected)
                         new DisconnectDeviceCommand().Execute();
 
-                    WacController.Instance.Update(Parameters.ZalleViaLibApiGetSinkList);
+                    WacController.Instance.Update(Parameters.SinkList);
                 },
                 // If there's an error then run this function on the main thread
                 ex => HandleException(ex),

@@ -60,16 +60,16 @@ namespace ZalleVia.WAC.PL.RoutedCommands
 		{
 			try
 			{
-				// In recovery mode the upgrade is always allowed, bypassing every state check
+				// In BootLoader host mode the upgrade is always allowed, bypassing every state check
 				// below.
-				if (WacCache.Instance.VersionInfo.HostMode == HostMode.Recovery)
+				if (WacCache.Instance.VersionInfo.HostMode == HostMode.BootLoader)
 					return true;
 
 				return CanExecute() &&
-						WacStateMachine.Instance.OperationalMode == OperationalModes.Operational &&
+						WacStateMachine.Instance.OperationalMode == OperationalModes.UserMode &&
 						(WacStateMachine.Instance.WACState != null &&
-						(WacStateMachine.Instance.WACState == WACStates.Idle || WacStateMachine.Instance.WACState == WACStates.Connected)) &&
-						WacStateMachine.Instance.BasebandState == BasebandStates.Idle;
+						(WacStateMachine.Instance.WACState == WACStates.Disconnected || WacStateMachine.Instance.WACState == WACStates.Connected)) &&
+						WacStateMachine.Instance.BasebandState == BasebandStates.WiHDOn;
 			}
 			catch (Exception)
 			{

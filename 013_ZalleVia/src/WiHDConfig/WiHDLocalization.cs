@@ -178,10 +178,11 @@ namespace WiHDConfig
         /// Windows that already merged the previous dictionary keep it. Only later
         /// ApplyLocalization calls get the new one.
         /// </summary>
-        public static void LoadLanguage(CultureInfo lang)
+        public static ResourceDictionary LoadLanguage(CultureInfo lang)
         {
             _CurrentLanguage =lang;
             _CurrentDict = LoadLanguage();
+            return _CurrentDict;
         }
 
         public static void ApplyLocalization(Window targetWindow)

@@ -30,7 +30,7 @@ namespace ZalleVia.WAC.PL.MainForm
 			// Add the event handler for handling unhandled exceptions to the event.
 			AppDomain.CurrentDomain.UnhandledException += CurrentDomain_UnhandledException;
 
-			System.Windows.ResourceDictionary p_resources = WiHDLocalization.LoadLanguage(WiHDLocalization.GetLanguage());
+			System.Windows.ResourceDictionary p_resources = WiHDConfig.WiHDLocalization.LoadLanguage(WiHDConfig.WiHDLocalization.GetLanguage());
 			if (p_resources!=null)
 			{
 				if(Resources.MergedDictionaries!=null)
@@ -40,6 +40,8 @@ namespace ZalleVia.WAC.PL.MainForm
 					Resources.MergedDictionaries.RemoveAt(0);
 					Resources.MergedDictionaries.Add(p_resources);
 				}
+				// The business layer's labels are read from the same dictionary.
+				ZalleVia.WAC.Common.WiHDLocalization.Strings = p_resources;
 			}
 
 			// Logging setup failures are swallowed, so the application still starts without a log.

@@ -25,6 +25,12 @@ namespace ZalleVia.WAC.PL.MainForm
             InitializeComponent();
             timer.Tick += new EventHandler(timer_Tick);
             timer.Interval = new TimeSpan(0, 0, 0, 0, Timer_Interval);
+
+            // The package picked on the Advanced tab is the upgrade's command parameter; the
+            // upgrade reports its progress from a worker thread.
+            ((OpenPackageCommand)FindResource("OpenPackageCommand")).PackageSelected += packageFilename => packageFile.Text = packageFilename;
+            UpgradeManager.Instance.PercentTransfered += percent => Dispatcher.BeginInvoke(new Action(() => upgradeProgress.Value = percent));
+            UpgradeManager.Instance.ReportUpdateStatus += status => Dispatcher.BeginInvoke(new Action(() => upgradeStatus.Text = status));
         }
 
         /// <summary>
@@ -100,7 +106,7 @@ namespace ZalleVia.WAC.PL.MainForm
                 Point p = e.GetPosition(this);
                 // Dragging only starts in the top 30 pixels, the strip occupied by the control bar
                 // row.
-                if (p.X > 0 && p.X < Width && p.Y > 0 && p.Y < 30)
+                if (p.X > 0 && p.X < ActualWidth && p.Y > 0 && p.Y < 30)
                 {
                     // DragMove throws if the button is no longer pressed. That case is caught and
                     // ignored.
@@ -125,6 +131,9 @@ namespace ZalleVia.WAC.PL.MainForm
                     currentStatus.Content = "In Simulation Mode";
                 }
 
+                // Dispatch and Fire reach the UI thread through this context.
+                DelegateExtensions.UIContext = System.Threading.SynchronizationContext.Current;
+
                 // The busy cursor is always cleared in the worker's finally block, whether Start
                 // succeeds or fails.
                 Mouse.OverrideCursor = Cursors.AppStarting;
@@ -135,7 +144,10 @@ namespace ZalleVia.WAC.PL.MainForm
                         System.Windows.Threading.Dispatcher dispatcher = o as System.Windows.Threading.Dispatcher;
                         try
                         {
+                            // The USB port class is registered before the controller's first command.
+                            ZalleVia.WAC.RA.UsbPort.ZalleviaUSBPortRegistration.Register();
                             WacController.Instance.Start();
+                            ZalleVia.MonitorSuspendResume.MonitorSuspendResume.Start();
                         }
                         catch (Exception ex)
                         {
@@ -182,6 +194,7 @@ namespace ZalleVia.WAC.PL.MainForm
             using (new WaitCursor())
             {
                 //Cleanup the controller before exit
+                ZalleVia.MonitorSuspendResume.MonitorSuspendResume.Stop();
                 WacController.Instance.Dispose();
                 UpgradeManager.Instance.Dispose();
             }

@@ -4,7 +4,7 @@ using System.Diagnostics;
 using System.Globalization;
 using System.Resources;
 
-namespace ZalleVia.WAC.PL.PL.RoutedCommands.Properties
+namespace ZalleVia.WAC.PL.RoutedCommands.Properties
 {
     /// <summary>
     /// A strongly-typed resource class, for looking up localized strings, etc.

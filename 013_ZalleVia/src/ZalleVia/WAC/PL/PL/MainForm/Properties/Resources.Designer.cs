@@ -1,4 +1,4 @@
-namespace ZalleVia.WAC.PL.PL.MainForm.Properties {
+namespace ZalleVia.WAC.PL.MainForm.Properties {
     /// <summary>
     ///   A strongly-typed resource class, for looking up localized strings, etc.
     /// </summary>
