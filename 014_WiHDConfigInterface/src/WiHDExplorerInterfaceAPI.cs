@@ -344,7 +344,7 @@ namespace WiHDConfigInterface
                 }
                 foreach (SerialPortDetails p in Util.mSB92xxHostSerialPortList)
                 {
-                    if (p.mCommPortDescription.IndexOf("ZalleVia SB92xx Host Serial") != -1 ||
+                    if (p.mCommPortDescription.IndexOf("SB92xx Host Serial") != -1 ||
                         p.mCommPortDescription.IndexOf("SB92xx Hostserial") != -1)
                     {
                         Util.mHostCommPort = (SerialPortDetails)p;
@@ -632,9 +632,9 @@ namespace WiHDConfigInterface
         {
             WqlEventQuery query;
             ManagementScope scope = new ManagementScope("root\\CIMV2");
-            scope.Options.EnablePrivileges = true;
             try
             {
+                scope.Options.EnablePrivileges = true;
                 query = new WqlEventQuery();
                 query.EventClassName = "__InstanceDeletionEvent";
                 query.WithinInterval = new TimeSpan(0, 0, 1);
@@ -656,9 +656,9 @@ namespace WiHDConfigInterface
         {
             WqlEventQuery query;
             ManagementScope scope = new ManagementScope("root\\CIMV2");
-            scope.Options.EnablePrivileges = true;
             try
             {
+                scope.Options.EnablePrivileges = true;
                 query = new WqlEventQuery();
                 query.EventClassName = "__InstanceCreationEvent";
                 query.WithinInterval = new TimeSpan(0, 0, 1);
@@ -2730,6 +2730,34 @@ namespace WiHDConfigInterface
                         }
                         result.TaskId = WIHD_TASK_ID.SET_DEVICE_DISCONNECT;
                         object userobject = mDeviceDisconnect;
+                        if (aTaskObject.mTaskCallback != null)
+                        {
+                            aTaskObject.mTaskCallback(userobject, result);
+                        }
+                    }
+                    break;
+                case WIHD_TASK_ID.GET_AVAIL_DEVICE:
+                    if ((aTaskObject.mInputObject.GetType().Name == "WiHD_AvailDevice_t") && (aTaskObject.mOutputObject.GetType().Name == "WiHD_Result_t"))
+                    {
+                        // The available Rx device is the one in device table 2, "0(WVAN id)", or
+                        // "No dev". The reply is stored upper-cased, like the own MAC address, in
+                        // the input object, where the caller reads it.
+                        WiHD_AvailDevice_t availDevice = (WiHD_AvailDevice_t)aTaskObject.mInputObject;
+                        string response = "";
+                        SendCommandGetResponse("dev_table_dump 2", 3000, ref response);
+                        if (response != "ERROR_TIMEOUT")
+                        {
+                            FilterResposne(ref response);
+                            availDevice.MacAddress = response.ToUpper();
+                            result.TaskStatus = SB_TASK_STATUS.SB_TASK_DONE;
+                        }
+                        else
+                        {
+                            availDevice.MacAddress = "";
+                            result.TaskStatus = SB_TASK_STATUS.SB_TASK_TIMEOUT_OCCURED;
+                        }
+                        result.TaskId = WIHD_TASK_ID.GET_AVAIL_DEVICE;
+                        object userobject = availDevice;
                         if (aTaskObject.mTaskCallback != null)
                         {
                             aTaskObject.mTaskCallback(userobject, result);

@@ -133,7 +133,9 @@ namespace WiHDValidate
             Cursor.Position = startPoint;
             int X = Cursor.Position.X;
             int Y = Cursor.Position.Y;
-            mouse_event(MOUSEEVENTF_LEFTDOWN | MOUSEEVENTF_LEFTUP, X, Y, 0, 0);
+            // mouse_event is user32's, on Windows only; elsewhere (Mono) the cursor just moves.
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                mouse_event(MOUSEEVENTF_LEFTDOWN | MOUSEEVENTF_LEFTUP, X, Y, 0, 0);
 
             // Move the cursor back to CurrentPossition
             Cursor.Position = p1;
@@ -180,6 +182,10 @@ namespace WiHDValidate
             foreach (string tempStr in TestPassingCriteriaList)
             {
                 string subStr = "";
+                if (tempStr.IndexOf("HOST_VERSION_NO=") != -1)
+                {
+                    mExpectedHostVersionNo = tempStr.Replace("HOST_VERSION_NO=", "");
+                }
                 // Find and save embedded version no
                 if (tempStr.IndexOf("EMBEDDED_VERSION=") != -1)
                 {
@@ -307,17 +313,17 @@ namespace WiHDValidate
         // call from another thread.
         switch (aEvent)
         {
-            case WIHD_EVENTS.OPEN_PORT:
+            case WIHD_EVENTS.NOTIFY_DEVICE_ADDED:
                 {
                     mApi.Open();
                     break;
                 }
-            case WIHD_EVENTS.CLOSE_PORT:
+            case WIHD_EVENTS.NOTIFY_DEVICE_REMOVED:
                 {
                     mApi.Close();
                     break;
                 }
-            case WIHD_EVENTS.DISPLAY_MESSAGE:
+            case WIHD_EVENTS.NOTIFY_PROGRESS:
                 {
                     string tempStr = "";
                     tempStr = (string)aObject + "\n";
@@ -325,7 +331,7 @@ namespace WiHDValidate
                     Util.ThreadSafeAppendText(this, ref mRichTextBox, ref tempStr, true, false, false, ref mTextWriter, 0, 0);
                 }
                 break;
-            case WIHD_EVENTS.CLOSE_BECAUSE_OF_MALFUNCTION:
+            case WIHD_EVENTS.NOTIFY_WIHD_MALFUNCTION:
                 {
                     mApi.CloseBecauseOfMalfunction();
                     break;
@@ -393,7 +399,7 @@ namespace WiHDValidate
                     Console.WriteLine(testCmd); 
                     SB_STATUS res;
                     res = mApi.Open();
-                    if (res == SB_STATUS.SUCCESS)
+                    if (res == SB_STATUS.OK)
                     {
                         if (!mApi.IsInterfaceOpen)
                         {
@@ -562,9 +568,9 @@ namespace WiHDValidate
                 {
                     Console.WriteLine(testCmd);
                     SbWiHdTaskCallBackFunction TaskCompleteCallback = null;
-                    mPowerOn.PowerOnOff = WIHD_POWER_ON_OFF.ON;
+                    mPowerOn.PowerOnOff = WIHD_POWER_ON_OFF.WIHD_ON;
                     WiHD_Result_t aWiHDResult = new WiHD_Result_t();
-                    mApi.WiHD_PerformTask(WIHD_TASK_ID.POWER_ON_OFF, mPowerOn, mWiHdResult, ref TaskCompleteCallback, ref aWiHDResult);
+                    mApi.WiHD_PerformTask(WIHD_TASK_ID.SET_POWER_ON_OFF, mPowerOn, mWiHdResult, ref TaskCompleteCallback, ref aWiHDResult);
                     if (aWiHDResult.TaskStatus != 0)
                     {
                         testString = "ERROR:Power ON failed";
@@ -582,7 +588,7 @@ namespace WiHDValidate
                     Console.WriteLine(testCmd);
                     SbWiHdTaskCallBackFunction TaskCompleteCallback = null;
                     WiHD_Result_t aWiHDResult = new WiHD_Result_t();
-                    mApi.WiHD_PerformTask(WIHD_TASK_ID.GET_HOST_VERSION, null, mHostVersionNo, ref TaskCompleteCallback,ref aWiHDResult);
+                    mApi.WiHD_PerformTask(WIHD_TASK_ID.GET_HOST_FIRMWARE_VERSION, null, mHostVersionNo, ref TaskCompleteCallback,ref aWiHDResult);
                     string text = mHostVersionNo.VersionNo;
                         if (text == "")
                         {
@@ -605,7 +611,7 @@ namespace WiHDValidate
                     Console.WriteLine(testCmd);
                     SbWiHdTaskCallBackFunction TaskCompleteCallback = null;
                     WiHD_Result_t aWiHDResult = new WiHD_Result_t();
-                    mApi.WiHD_PerformTask(WIHD_TASK_ID.GET_EMBEDDED_VERSION, null, mEmbeddedVersionNo, ref TaskCompleteCallback, ref aWiHDResult);
+                    mApi.WiHD_PerformTask(WIHD_TASK_ID.GET_EMBEDDED_FIRMWARE_VERSION, null, mEmbeddedVersionNo, ref TaskCompleteCallback, ref aWiHDResult);
                     string text = mEmbeddedVersionNo.VersionNo;
                         if (text == "")
                         {
@@ -628,7 +634,7 @@ namespace WiHDValidate
                     Console.WriteLine(testCmd);
                     SbWiHdTaskCallBackFunction TaskCompleteCallback = null;
                     WiHD_Result_t aWiHDResult = new WiHD_Result_t();
-                    mApi.WiHD_PerformTask(WIHD_TASK_ID.GET_SELF_MAC_ADDRESS, null, mOwnMacAddress, ref TaskCompleteCallback, ref aWiHDResult);
+                    mApi.WiHD_PerformTask(WIHD_TASK_ID.GET_OWN_MAC_ADDRESS, null, mOwnMacAddress, ref TaskCompleteCallback, ref aWiHDResult);
                     string text = mOwnMacAddress.MacAddress;
                         if (text == "")
                         {
@@ -656,7 +662,7 @@ namespace WiHDValidate
                     catch (Exception)
                     {
                     }
-                    mApi.WiHD_PerformTask(WIHD_TASK_ID.CONNECT_DEVICE, mDeviceConnect, mWiHdResult, ref TaskCompleteCallback, ref aWiHDResult);
+                    mApi.WiHD_PerformTask(WIHD_TASK_ID.SET_DEVICE_CONNECT, mDeviceConnect, mWiHdResult, ref TaskCompleteCallback, ref aWiHDResult);
                     // This first report goes out while testString is still empty. The real status
                     // follows in the report after the task status is checked.
                     mBackgroundWorker.ReportProgress(progressPercent, "LINE_NO=" + lineNo + ", CMD=" + testCmd + ", RESULT=" + testString);
@@ -682,14 +688,14 @@ namespace WiHDValidate
                     int retryCount = -1;
                     try
                     {
-                        // Missing or bad arguments fall back to 90..100 and one attempt. The
-                        // setting-file minimum is not applied here. "GET_SIGNAL_STRENGTH 10 100
-                        // 15" accepts 10..100 with up to 15 tries.
+                        // Missing or bad arguments fall back to the setting-file minimum..100 and
+                        // one attempt. "GET_SIGNAL_STRENGTH 10 100 15" accepts 10..100 with up to
+                        // 15 tries.
                         minStrength = int.Parse(taskList[1]);
                     }
                     catch (Exception)
                     {
-                        minStrength = 90;
+                        minStrength = mMinimumSignalStrength;
                     }
                     try
                     {
@@ -715,6 +721,9 @@ namespace WiHDValidate
                         {
                             break;
                         }
+                        // The API reads the link quality only when the module status it last read
+                        // says connected, so the status is read first.
+                        mApi.WiHD_PerformTask(WIHD_TASK_ID.GET_MODULE_STATUS, null, mModuleStatus, ref TaskCompleteCallback, ref aWiHDResult);
                         mApi.WiHD_PerformTask(WIHD_TASK_ID.GET_SIGNAL_STRENGTH, null, mSignalStrength, ref TaskCompleteCallback, ref aWiHDResult);
                         if (aWiHDResult.TaskStatus == 0)
                         {
@@ -780,7 +789,7 @@ namespace WiHDValidate
                     WiHD_Result_t aWiHDResult = new WiHD_Result_t();
                     SbWiHdTaskCallBackFunction TaskCompleteCallback = null;
                     mNvRamSetDefaultsEmbeddedObj.SetDefaults = true;
-                    mApi.WiHD_PerformTask(WIHD_TASK_ID.NVRAM_DEFAULTS_EMBEDDED, mNvRamSetDefaultsEmbeddedObj, mWiHdResult, ref TaskCompleteCallback, ref aWiHDResult);
+                    mApi.WiHD_PerformTask(WIHD_TASK_ID.SET_NVRAM_DEFAULTS_EMBEDDED, mNvRamSetDefaultsEmbeddedObj, mWiHdResult, ref TaskCompleteCallback, ref aWiHDResult);
                     if (aWiHDResult.TaskStatus != 0)
                     {
                         testString = "ERROR:NVRAM_DEFAULTS_EMBEDDED failed";
@@ -799,7 +808,7 @@ namespace WiHDValidate
                     WiHD_Result_t aWiHDResult = new WiHD_Result_t();
                     SbWiHdTaskCallBackFunction TaskCompleteCallback = null;
                     mNvRamSetDefaultsHostObj.SetDefaults = true;
-                    mApi.WiHD_PerformTask(WIHD_TASK_ID.NVRAM_DEFAULTS_HOST, mNvRamSetDefaultsHostObj, mWiHdResult, ref TaskCompleteCallback, ref aWiHDResult);
+                    mApi.WiHD_PerformTask(WIHD_TASK_ID.SET_NVRAM_DEFAULTS_HOST, mNvRamSetDefaultsHostObj, mWiHdResult, ref TaskCompleteCallback, ref aWiHDResult);
                     if (aWiHDResult.TaskStatus != 0)
                     {
                         testString = "ERROR:NVRAM_DEFAULTS_HOST failed";
@@ -817,16 +826,16 @@ namespace WiHDValidate
                     Console.WriteLine(testCmd);
                     WiHD_Result_t aWiHDResult = new WiHD_Result_t();
                     SbWiHdTaskCallBackFunction TaskCompleteCallback = null;
-                    mDeviceConnect.DeviceName = "";
-                    mDeviceConnect.WVAN_ID = "";
+                    mDeviceDisconnect.DeviceName = "";
+                    mDeviceDisconnect.WVAN_ID = "";
                     try
                     {
-                        mDeviceConnect.DeviceIndex = int.Parse(taskList[1]);
+                        mDeviceDisconnect.DeviceIndex = int.Parse(taskList[1]);
                     }
                     catch (Exception)
                     {
                     }
-                    mApi.WiHD_PerformTask(WIHD_TASK_ID.DISCONNECT_DEVICE, mDeviceConnect, mWiHdResult, ref TaskCompleteCallback, ref aWiHDResult);
+                    mApi.WiHD_PerformTask(WIHD_TASK_ID.SET_DEVICE_DISCONNECT, mDeviceDisconnect, mWiHdResult, ref TaskCompleteCallback, ref aWiHDResult);
                     mBackgroundWorker.ReportProgress(progressPercent, "LINE_NO=" + lineNo + ", CMD=" + testCmd + ", RESULT=" + testString);
                     if (aWiHDResult.TaskStatus == 0)
                     {
@@ -844,9 +853,9 @@ namespace WiHDValidate
                 {
                     Console.WriteLine(testCmd);
                     SbWiHdTaskCallBackFunction TaskCompleteCallback = null;
-                    mPowerOn.PowerOnOff = WIHD_POWER_ON_OFF.OFF;
+                    mPowerOn.PowerOnOff = WIHD_POWER_ON_OFF.WIHD_OFF;
                     WiHD_Result_t aWiHDResult = new WiHD_Result_t();
-                    mApi.WiHD_PerformTask(WIHD_TASK_ID.POWER_ON_OFF, mPowerOn, mWiHdResult, ref TaskCompleteCallback, ref aWiHDResult);
+                    mApi.WiHD_PerformTask(WIHD_TASK_ID.SET_POWER_ON_OFF, mPowerOn, mWiHdResult, ref TaskCompleteCallback, ref aWiHDResult);
                     if (aWiHDResult.TaskStatus != 0)
                     {
                         testString = "ERROR:Power OFF failed";
@@ -919,7 +928,7 @@ namespace WiHDValidate
                         if (aWiHDResult.TaskStatus == 0)
                         {
                             testString = mAvailDevice.MacAddress;
-                            if (testString.IndexOf("NO DEV") != -1)
+                            if (testString.IndexOf("NO DEV") != -1 || testString.IndexOf(")") == -1)
                             {
                                 testString = "No available Rx device";
                             }
@@ -1119,19 +1128,19 @@ namespace WiHDValidate
         mNvRamSetDefaultsEmbeddedObj.SetDefaults = true;
         // Abort always restores the embedded and host NVRAM defaults and then powers off, in that
         // order, before exiting. The task results are not checked.
-        mApi.WiHD_PerformTask(WIHD_TASK_ID.NVRAM_DEFAULTS_EMBEDDED, mNvRamSetDefaultsEmbeddedObj, mWiHdResult, ref TaskCompleteCallback1, ref aWiHDResult);
+        mApi.WiHD_PerformTask(WIHD_TASK_ID.SET_NVRAM_DEFAULTS_EMBEDDED, mNvRamSetDefaultsEmbeddedObj, mWiHdResult, ref TaskCompleteCallback1, ref aWiHDResult);
 
         Console.WriteLine("NVRAM_DEFAULTS_HOST");
         SbWiHdTaskCallBackFunction TaskCompleteCallback2 = null;
         WiHD_Result_t aWiHDResult1 = new WiHD_Result_t();
         mNvRamSetDefaultsHostObj.SetDefaults = true;
-        mApi.WiHD_PerformTask(WIHD_TASK_ID.NVRAM_DEFAULTS_HOST, mNvRamSetDefaultsHostObj, mWiHdResult, ref TaskCompleteCallback2, ref aWiHDResult1);
+        mApi.WiHD_PerformTask(WIHD_TASK_ID.SET_NVRAM_DEFAULTS_HOST, mNvRamSetDefaultsHostObj, mWiHdResult, ref TaskCompleteCallback2, ref aWiHDResult1);
 
         Console.WriteLine("POWER_OFF");
         SbWiHdTaskCallBackFunction TaskCompleteCallback = null;
-        mPowerOn.PowerOnOff = WIHD_POWER_ON_OFF.OFF;
+        mPowerOn.PowerOnOff = WIHD_POWER_ON_OFF.WIHD_OFF;
         WiHD_Result_t aWiHDResult2 = new WiHD_Result_t();
-        mApi.WiHD_PerformTask(WIHD_TASK_ID.POWER_ON_OFF, mPowerOn, mWiHdResult, ref TaskCompleteCallback, ref aWiHDResult2);
+        mApi.WiHD_PerformTask(WIHD_TASK_ID.SET_POWER_ON_OFF, mPowerOn, mWiHdResult, ref TaskCompleteCallback, ref aWiHDResult2);
 
         Application.Exit();
     }

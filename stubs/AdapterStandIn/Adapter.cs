@@ -31,12 +31,15 @@ namespace AdapterStandIn
 
         private bool bootLoader;
         private bool basebandInReset;
+        private bool basebandPowerCut;
+        private int temperatureReadings;
         private int? associated;
         private bool connected;
         private DateTime scanEnds = DateTime.MinValue;
 
         public byte[] HostFlash = Enumerable.Repeat((byte)0xFF, 0x40000).ToArray();
         public byte[] BasebandFlash = Enumerable.Repeat((byte)0xFF, 0x100000).ToArray();
+        private readonly SambaMonitor samba;
 
         /// <summary>
         /// False makes the adapter hang: it reads commands and answers none.
@@ -46,6 +49,7 @@ namespace AdapterStandIn
         public Adapter(NameValueCollection settings)
         {
             this.settings = settings;
+            samba = new SambaMonitor(HostFlash) { LockedFromPage = Number("LockedFromPage", int.MaxValue) };
             foreach (string sink in Setting("Sinks", "LivingRoomTV=51:43:20:01:F0:03:2E,Projector=51:43:20:01:F0:03:2F").Split(','))
             {
                 string[] nameWvan = sink.Split('=');
@@ -74,7 +78,7 @@ namespace AdapterStandIn
 
         private bool BasebandRunning
         {
-            get { return !basebandInReset && nvram[PowerStateAddress] == 0; }
+            get { return !basebandInReset && !basebandPowerCut && nvram[PowerStateAddress] == 0; }
         }
 
         /// <summary>
@@ -133,6 +137,19 @@ namespace AdapterStandIn
                 for (int i = 0; i < count; i++)
                 {
                     char c = (char)buffer[i];
+                    if (c == '#' && Responding)
+                    {
+                        // A SAM-BA monitor command ends with '#' instead of a line end.
+                        bool start;
+                        line.Append(c);
+                        string monitorReply = samba.Answer(line.ToString().Trim(), out start);
+                        line.Clear();
+                        if (monitorReply != null)
+                            port.Write(monitorReply);
+                        if (start)
+                            bootLoader = false;
+                        continue;
+                    }
                     if (c != '\r' && c != '\n')
                     {
                         line.Append(c);
@@ -225,6 +242,17 @@ namespace AdapterStandIn
                         basebandInReset = argument == "1";
                         connected = false;
                         return "OK";
+                    case "bbpower":
+                        basebandPowerCut = argument == "0";
+                        connected = false;
+                        return "OK";
+                    case "get_temperature":
+                        // Each reading is TemperatureRise degrees above the one before.
+                        if (!BasebandRunning)
+                            return "ERROR";
+                        return (Number("Temperature", 45) + temperatureReadings++ * Number("TemperatureRise", 1)).ToString();
+                    case "dump_own_devcap":
+                        return "dev_type 1\nmac_address " + Setting("Mac", "3:20:2:1:f0:2:c") + "\n";
                     case "disable_autosleep":
                     case "log_off":
                     case "set_manual_mode":

@@ -32,6 +32,8 @@ namespace AdapterStandIn
         private readonly int master;
         private readonly int slave;
         private readonly object writeLock = new object();
+        // One character a byte, so that binary replies pass unchanged.
+        private static readonly Encoding Latin1 = Encoding.GetEncoding(28591);
 
         public string Name { get; private set; }
 
@@ -73,7 +75,7 @@ namespace AdapterStandIn
 
         public void Write(string text)
         {
-            byte[] data = Encoding.ASCII.GetBytes(text);
+            byte[] data = Latin1.GetBytes(text);
             lock (writeLock)
                 write(master, data, (IntPtr)data.Length);
         }
