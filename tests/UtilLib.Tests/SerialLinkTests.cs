@@ -15,12 +15,17 @@ namespace UtilLib.Tests
     /// Each test finds the port by the PortDiscoveryMethod setting, starts the adapter stand-in
     /// under that name, and opens the link as WiHDConfigInterface does.
     /// </summary>
-    public class SerialLinkTests : IDisposable
+    public abstract class HostLinkTest : IDisposable
     {
-        private readonly Adapter adapter = new Adapter(new NameValueCollection());
+        protected readonly Adapter adapter;
 
-        public SerialLinkTests()
+        protected HostLinkTest() : this(new NameValueCollection())
         {
+        }
+
+        protected HostLinkTest(NameValueCollection settings)
+        {
+            adapter = new Adapter(settings);
             ArrayList ports = new ArrayList();
             Util.GetSerialPortDetails(ref ports);
             SerialPortDetails port = (SerialPortDetails)Assert.Single(ports);
@@ -38,7 +43,10 @@ namespace UtilLib.Tests
             Util.mNxpSerialPort.Close();
             adapter.Dispose();
         }
+    }
 
+    public class SerialLinkTests : HostLinkTest
+    {
         [Fact]
         public void TheUartProgrammerWritesTheImageIntoTheBasebandFlash()
         {
