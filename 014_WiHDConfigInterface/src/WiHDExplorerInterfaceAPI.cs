@@ -260,8 +260,9 @@ namespace WiHDConfigInterface
 
         /// <summary>
         /// Leaves the found bus name in aBusName, or an empty string if nothing matched. Over USB
-        /// the first dongle listed is used. On COM ports the description must equal one of the two
-        /// names exactly, whereas Open matches by substring.
+        /// the first dongle listed is used. On COM ports the description must be "SB92xx Host
+        /// Serial", alone or after the vendor's name (as Util lists ports), whereas Open matches by
+        /// substring.
         /// </summary>
         public static void ProbeWiHdDevice(HOST_INTERFACE_TYPE aBus, ref string aBusName)
         {
@@ -285,7 +286,7 @@ namespace WiHDConfigInterface
                 Util.GetSerialPortDetails(ref Util.mSB92xxHostSerialPortList);
                 foreach (SerialPortDetails p in Util.mSB92xxHostSerialPortList)
                 {
-                    if ((p.mCommPortDescription == "ZalleVia SB92xx Host Serial") || (p.mCommPortDescription == "SB92xx Host Serial"))
+                    if ((p.mCommPortDescription.EndsWith(" SB92xx Host Serial")) || (p.mCommPortDescription == "SB92xx Host Serial"))
                     {
                         Util.mHostCommPort = (SerialPortDetails)p;
                         aBusName = p.mCommPortName;
@@ -399,7 +400,7 @@ namespace WiHDConfigInterface
                                 }
                                 Util.mNxpSerialPort.RtsEnable = false;
                                 Util.mNxpSerialPort.Handshake = System.IO.Ports.Handshake.None;
-                                mIsInterfaceOpen = true;
+                                mIsInterfaceOpen = Util.mNxpSerialPort.IsOpen;
                             }
                             s = ERROR_CODE.OK;
                             // Stops at the first matching port.
@@ -974,7 +975,7 @@ namespace WiHDConfigInterface
                     string temp;
                     foreach (byte b in data)
                     {
-                        temp = Util.GetHexaAsciiString((uint)b);
+                        temp = Util.GetHexaAsciiString(b);
                         temp = temp.Replace("0x", "");
                         Temp += temp;
                     }
@@ -1037,7 +1038,7 @@ namespace WiHDConfigInterface
             string temp;
             foreach (byte b in data)
             {
-                temp = Util.GetHexaAsciiString((uint)b);
+                temp = Util.GetHexaAsciiString(b);
                 temp = temp.Replace("0x", "");
                 s1 += temp;
             }
@@ -1097,7 +1098,7 @@ namespace WiHDConfigInterface
                     string temp;
                     foreach (byte b in data)
                     {
-                        temp = Util.GetHexaAsciiString((uint)b);
+                        temp = Util.GetHexaAsciiString(b);
                         temp = temp.Replace("0x", "");
                         Temp += temp;
                     }
@@ -1158,9 +1159,13 @@ namespace WiHDConfigInterface
                 int FileLength = 0;
                 Util.Log2File(mLogFileName, "Host programming, FileName=" + HostBootLoader.FileName, mLog2File);
                 Util.Log2File(mLogFileName, "HOST_BOOTLOADER_PROGRAMMING_WILL_START ...", mLog2File);
-                // FileContent is replaced by the file's bytes; the offsets used below must lie
-                // inside it.
+                // FileContent is replaced by the file's bytes, which must reach the end of the
+                // boot loader part at 0x205000: a missing or shorter file fails here.
                 Util.ReadBinaryFile(HostBootLoader.FileName, ref FileContent, -1, ref FileLength, false);
+                if (FileLength < 0x200000 + 20 * 1024)
+                {
+                    return -1;
+                }
                 int addr = 0;
                 int length = 20 * 1024;
                 ArrayList CommandList = new ArrayList();
@@ -1263,6 +1268,12 @@ namespace WiHDConfigInterface
 
                 Util.Log2File(mLogFileName, "Host programming, FileName=" + Hostfirmware.FileName, mLog2File);
                 Util.ReadBinaryFile(Hostfirmware.FileName, ref FileContent, -1, ref FileLength, false);
+                // The file must reach the end of the block at 0x27F600: a missing or shorter file
+                // fails before the host leaves its application.
+                if (FileLength < 0x27F600 + 256)
+                {
+                    return -1;
+                }
 
                 int AddressBase = 0x3F600;
                 int TransferSizePerCommand = 256;
@@ -1520,6 +1531,12 @@ namespace WiHDConfigInterface
             int FileLength = 0;
             Util.Log2File(mLogFileName, "Embedded Programming, FileName=" + Embeddedfirmware.FileName, mLog2File);
             Util.ReadBinaryFile(Embeddedfirmware.FileName, ref FileContent, -1, ref FileLength, false);
+            // The file must reach the end of the second region at 0xE0000: a missing or shorter
+            // file fails before any NVRAM value is changed.
+            if (FileLength < 0x20000 + 0xC0000)
+            {
+                return -1;
+            }
 
             ret = SendCommandGetExpectedResultWithReTry("bbcmd \"nvram_update_val 5 0\"", "OK<EOF>", ref response);
             if (ret != 0)
@@ -1585,8 +1602,7 @@ namespace WiHDConfigInterface
 
             // Two regions are written, and each file offset equals its target address. The first
             // is 4096 bytes at 0x2000 (16 blocks). The second is 0xC0000 bytes at 0x20000 (3072
-            // blocks). The file must therefore reach at least 0xE0000 bytes, or building the
-            // commands indexes past the buffer.
+            // blocks), which is why the file was checked to reach 0xE0000 bytes.
             int addr1 = (8 * 1024);
             int len1 = 4096;
             int addr2 = 0x20000;
@@ -2092,7 +2108,6 @@ namespace WiHDConfigInterface
                             {
                                 result.TaskStatus = SB_TASK_STATUS.SB_TASK_ERROR_OCCURRED;
                             }
-                            result.TaskStatus = SB_TASK_STATUS.SB_TASK_DONE;
                         }
                         else
                         {
@@ -2389,7 +2404,10 @@ namespace WiHDConfigInterface
                 case WIHD_TASK_ID.GET_POWER_ON_OFF:
                     if (aTaskObject.mOutputObject.GetType().Name == "WiHD_PowerOnOff_t")
                     {
-                        // No command is sent; the caller's own object is stored and handed back.
+                        // No command is sent: the state last stored by SET_POWER_ON_OFF, GET_NVRAM
+                        // or GET_EMBEDDED_FIRMWARE_VERSION is copied into the caller's object,
+                        // which is then stored and handed back.
+                        ((WiHD_PowerOnOff_t)aTaskObject.mOutputObject).PowerOnOff = mPowerOnOffObj.PowerOnOff;
                         mPowerOnOffObj = (WiHD_PowerOnOff_t)aTaskObject.mOutputObject;
                         result.TaskId = WIHD_TASK_ID.GET_POWER_ON_OFF;
                         result.TaskStatus = SB_TASK_STATUS.SB_TASK_DONE;

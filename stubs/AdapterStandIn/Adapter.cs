@@ -16,6 +16,9 @@ namespace AdapterStandIn
     {
         private const int PowerStateAddress = 0x67;
         private const int HostFlashBase = 0x100000;
+        // A raw frame of the embedded programmer: address, 1024 data bytes, CRC-32.
+        private const int FrameDataLength = 1024;
+        private const int FrameLength = 4 + FrameDataLength + 4;
 
         private class Sink { public string Name; public string Wvan; }
 
@@ -36,6 +39,8 @@ namespace AdapterStandIn
         private int? associated;
         private bool connected;
         private DateTime scanEnds = DateTime.MinValue;
+        private bool rawFrames;
+        private readonly List<byte> frame = new List<byte>();
 
         public byte[] HostFlash = Enumerable.Repeat((byte)0xFF, 0x40000).ToArray();
         public byte[] BasebandFlash = Enumerable.Repeat((byte)0xFF, 0x100000).ToArray();
@@ -50,7 +55,7 @@ namespace AdapterStandIn
         {
             this.settings = settings;
             samba = new SambaMonitor(HostFlash) { LockedFromPage = Number("LockedFromPage", int.MaxValue) };
-            foreach (string sink in Setting("Sinks", "LivingRoomTV=51:43:20:01:F0:03:2E,Projector=51:43:20:01:F0:03:2F").Split(','))
+            foreach (string sink in Setting("Sinks", "LivingRoomTV=51:43:20:01:F0:03:2E,Projector=51:43:20:01:F0:03:2F").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
             {
                 string[] nameWvan = sink.Split('=');
                 sinks.Add(new Sink { Name = nameWvan[0].Trim(), Wvan = nameWvan[1].Trim() });
@@ -136,6 +141,21 @@ namespace AdapterStandIn
                 int count = port.Read(buffer, 100);
                 for (int i = 0; i < count; i++)
                 {
+                    // After firmwareupgrade the baseband takes binary frames. Each starts with its
+                    // address, big-endian; a byte that no address inside the baseband flash starts
+                    // with ends the upgrade, and text commands follow.
+                    if (rawFrames && (frame.Count > 0 || buffer[i] <= (BasebandFlash.Length - 1) >> 24))
+                    {
+                        frame.Add(buffer[i]);
+                        if (frame.Count < FrameLength)
+                            continue;
+                        string frameReply = ProgramFrame(frame.ToArray());
+                        frame.Clear();
+                        if (Responding)
+                            port.Write(frameReply + "<EOF>");
+                        continue;
+                    }
+                    rawFrames = false;
                     char c = (char)buffer[i];
                     if (c == '#' && Responding)
                     {
@@ -234,6 +254,16 @@ namespace AdapterStandIn
                     case "disconnect_device":
                         connected = false;
                         return "OK";
+                    case "set_wvan_defaults":
+                        // The host's own form: it sets the baseband's five WVAN defaults one at a
+                        // time and passes on each reply.
+                        string step = BasebandRunning ? "OK" : "ERR baseband off";
+                        if (BasebandRunning)
+                        {
+                            associated = sinks.Count > 0 ? (int?)0 : null;
+                            connected = false;
+                        }
+                        return string.Join("<EOF>", Enumerable.Repeat(step, 5));
                     case "set_wvan_default":
                         associated = sinks.Count > 0 ? (int?)0 : null;
                         connected = false;
@@ -258,6 +288,10 @@ namespace AdapterStandIn
                     case "set_manual_mode":
                     case "nvram_update_flag":
                     case "nvram_update_val":
+                        return "OK";
+                    case "firmwareupgrade":
+                        rawFrames = true;
+                        frame.Clear();
                         return "OK";
                     case "eraseapp":
                         for (int i = 0; i < BasebandFlash.Length; i++)
@@ -317,6 +351,24 @@ namespace AdapterStandIn
                 return "ERR address";
             Array.Copy(data, 0, flash, offset, data.Length);
             return "OK";
+        }
+
+        /// <summary>
+        /// A raw frame: the address and the data, then the CRC-32 of both, each number big-endian.
+        /// </summary>
+        private string ProgramFrame(byte[] data)
+        {
+            int address = data[0] << 24 | data[1] << 16 | data[2] << 8 | data[3];
+            uint crc = (uint)(data[FrameLength - 4] << 24 | data[FrameLength - 3] << 16 | data[FrameLength - 2] << 8 | data[FrameLength - 1]);
+            lock (stateLock)
+            {
+                if (Crc32(data, 0, FrameLength - 4) != crc)
+                    return "ERR CRC";
+                if (address + FrameDataLength > BasebandFlash.Length)
+                    return "ERR address";
+                Array.Copy(data, 4, BasebandFlash, address, FrameDataLength);
+                return "OK";
+            }
         }
 
         private static int Hex(string text)

@@ -2,7 +2,8 @@
 // host's serial line, one talks SPI to the baseband flash, and its pins drive the reset lines). The
 // dongle and its class can't be had here. Only the members that UtilLib and WiHDConfigInterface
 // call. It opens the dongle through FTDI's D2XX driver (stand-in in stubs/Drivers), which finds no
-// device here, so nothing opens, the reset lines are not driven and every SPI transfer fails.
+// device here, so nothing opens, the reset lines are not driven, nothing is sent and every SPI
+// transfer fails; erasing the flash says that no dongle was found.
 // Compiled into UtilLib, whose ERROR_CODE it returns.
 using System.Collections;
 using System.ComponentModel;
@@ -76,8 +77,13 @@ namespace UtilLib
             return ERROR_CODE.OK;
         }
 
+        // With no channel open there is nothing to send to.
         public void FTDI_Send(string aData)
         {
+            if (mFtdiDevice == null)
+            {
+                return;
+            }
             uint aWritten = 0;
             mFtdiDevice.Write(aData, aData.Length, ref aWritten);
         }
@@ -98,8 +104,18 @@ namespace UtilLib
             return ERROR_CODE.ERROR;
         }
 
+        /// <summary>
+        /// No dongle is open, so the erase fails and says why, as the programmers report their
+        /// progress: in Util's progress fields and through the worker when there is one.
+        /// </summary>
         public ERROR_CODE SPI_EraseFlash(ref BackgroundWorker aBackgroundWorker)
         {
+            Util.mProgressPercentage = 0;
+            Util.mProgressMessage = "<INFO>ERROR: SK9200DB dongle not found</INFO><EOF>";
+            if (aBackgroundWorker != null)
+            {
+                aBackgroundWorker.ReportProgress(Util.mProgressPercentage, Util.mProgressMessage);
+            }
             return ERROR_CODE.ERROR;
         }
 

@@ -98,6 +98,7 @@ namespace UtilLib.Tests
         [Theory]
         [InlineData(EMBEDDED_PROGRAMMING_INTF.HOST_UART)]
         [InlineData(EMBEDDED_PROGRAMMING_INTF.EMBEDDED_UART)]
+        [InlineData(EMBEDDED_PROGRAMMING_INTF.EMBEDDED_UART_RAW)]
         public void EmbeddedDialogProgramsTheImageOverEachUart(EMBEDDED_PROGRAMMING_INTF intf)
         {
             string[] counts = Run(() => new DlgEmbeddedFirmwareUpgrade(), "mEditBoxUpgradeEmbeddedSoftware", "mBtnUpgradeEmbedded", 1,
