@@ -126,8 +126,7 @@ namespace Validate.Tests
         protected string RunTest(int seconds)
         {
             Click("mBtnStartTest");
-            try { return WaitFor(() => OnUi(() => Find("mBtnStartTest").Enabled) ? Text("mLabelResult") : null, seconds); }
-            catch (System.Exception) { throw new System.Exception("DIAG " + string.Join(" | ", Rows().Select(r => r.Item1 + "=" + r.Item2)) + " LBL=" + Text("mLabelResult") + " BOX=" + Text("mEditBoxSettingFileName")); }
+            return WaitFor(() => OnUi(() => Find("mBtnStartTest").Enabled) ? Text("mLabelResult") : null, seconds);
         }
 
         /// <summary>
