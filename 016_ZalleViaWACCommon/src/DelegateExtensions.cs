@@ -91,22 +91,24 @@ namespace ZalleVia.WAC.Common
         /// </summary>
         public static void Fire<T>(this Action<T> handler, T argument, bool dispatch, bool wait)
         {
-            if (handler == null || Disposing)
-                return;
-            if (dispatch)
-                Dispatch(() => handler(argument), wait);
-            else
-                handler(argument);
+            if (handler != null)
+                Call(() => handler(argument), dispatch, wait);
         }
 
         public static void Fire<T1, T2>(this Action<T1, T2> handler, T1 first, T2 second, bool dispatch, bool wait)
         {
-            if (handler == null || Disposing)
+            if (handler != null)
+                Call(() => handler(first, second), dispatch, wait);
+        }
+
+        private static void Call(Action call, bool dispatch, bool wait)
+        {
+            if (Disposing)
                 return;
             if (dispatch)
-                Dispatch(() => handler(first, second), wait);
+                Dispatch(call, wait);
             else
-                handler(first, second);
+                call();
         }
     }
 }

@@ -61,7 +61,16 @@ namespace AdapterStandIn
                 sinks.Add(new Sink { Name = nameWvan[0].Trim(), Wvan = nameWvan[1].Trim() });
             }
             SetNvramDefaults();
+            SetWvanDefault();
+        }
+
+        /// <summary>
+        /// The default WVAN is the first sink's, not yet connected.
+        /// </summary>
+        private void SetWvanDefault()
+        {
             associated = sinks.Count > 0 ? (int?)0 : null;
+            connected = false;
         }
 
         private string Setting(string name, string defaultValue)
@@ -259,14 +268,10 @@ namespace AdapterStandIn
                         // time and passes on each reply.
                         string step = BasebandRunning ? "OK" : "ERR baseband off";
                         if (BasebandRunning)
-                        {
-                            associated = sinks.Count > 0 ? (int?)0 : null;
-                            connected = false;
-                        }
+                            SetWvanDefault();
                         return string.Join("<EOF>", Enumerable.Repeat(step, 5));
                     case "set_wvan_default":
-                        associated = sinks.Count > 0 ? (int?)0 : null;
-                        connected = false;
+                        SetWvanDefault();
                         return "OK";
                     case "bbreset":
                         basebandInReset = argument == "1";
