@@ -88,6 +88,8 @@ namespace ZalleVia.WAC.BL.Controller
         {
             WacStateMachine.Instance.DisconnectSubStateChanged -= this.DisconnectSubStateChanged;
             WacStateMachine.Instance.WacStateChanged -= this.WacStateChanged;
+            ZalleviaUSBPortBase.Instance.UsbPortInserted -= this.ZalleviaUSBPort_UsbPortInserted;
+            ZalleviaUSBPortBase.Instance.UsbPortRemoved -= this.ZalleviaUSBPort_UsbPortRemoved;
             WacObserver.BasebandPowerStateChanged -= this.WacObserver_BasebandPowerStateChanged;
             WacObserver.NewDeviceAssociated -= this.WacObserver_NewDeviceAssociated;
             WacObserver.VideoConnectionStatusChanged -= this.WacObserver_VideoConnectionStatusChanged;
