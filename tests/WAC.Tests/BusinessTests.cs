@@ -93,6 +93,7 @@ namespace WAC.Tests
                 File.Delete(package);
             }
             Assert.Throws<FileNotFoundException>(() => new VerifyImageHelper().VerifyPackage(package, EmbeddedFwType.Host));
+            Assert.Throws<FileNotFoundException>(() => new UpgradeHostAppFWHelper(package).Upgrade());
             Assert.False(File.Exists(package));
         }
     }
