@@ -108,8 +108,8 @@ namespace ZalleVia.WAC.BL.WACCommands
         }
 
         /// <summary>
-        /// The command is only accepted while the WAC state is Failed and the WiHD sub-state is
-        /// Disassociated.
+        /// The command is only accepted while the WAC state is Disconnected and the WiHD sub-state
+        /// is Associated.
         /// </summary>
         protected override void CheckStateBeforeExecution()
         {

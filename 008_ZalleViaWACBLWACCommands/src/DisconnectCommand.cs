@@ -53,6 +53,7 @@ namespace ZalleVia.WAC.BL.WACCommands
         public void Dispose()
         {
             ZalleviaUSBPortBase.Instance.UsbPortInserted -= HandleUsbInserted;
+            usbInsertedEvent.Close();
         }
     }
 }

@@ -160,11 +160,10 @@ namespace ZalleVia.WAC.BL.WACCommands
                     {
                         LogHelpers.LogError(ex);
                         
-                        // Signals before workerException is stored, so the waiting thread may read
-                        // it before it is set.
-                        waitEvent.Set();
-
+                        // Stored before signalling, so the waiting thread sees it and rethrows.
                         workerException = ex;
+
+                        waitEvent.Set();
                     }
                 });
 
