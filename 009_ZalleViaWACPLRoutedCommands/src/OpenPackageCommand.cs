@@ -42,8 +42,8 @@ namespace ZalleVia.WAC.PL.RoutedCommands
             // Runs on the UI thread without BeginExecuting; the dialog is modal, so only the wait
             // cursor marks it as busy.
             using (new WaitCursor())
+            using (OpenFileDialog of = new OpenFileDialog())
             {
-                OpenFileDialog of = new OpenFileDialog();
                 // Starts the dialog at the last chosen file, if one was saved.
                 if (!String.IsNullOrEmpty(Settings.Default.package))
                     of.FileName = Settings.Default.package;
