@@ -110,11 +110,13 @@ namespace WiHDConfig
                     if (str.Contains(_strSkinfile))
                     {
                         System.IO.Stream file = thisExe.GetManifestResourceStream(str);
-                        if (!Directory.Exists(_strResourceFolder))
+                        // Written beside the assembly, where the dictionary is reloaded from below.
+                        string resourceFolder = assemblyInfo.DirectoryName + "\\" + _strResourceFolder;
+                        if (!Directory.Exists(resourceFolder))
                         {
-                            Directory.CreateDirectory(_strResourceFolder); 
+                            Directory.CreateDirectory(resourceFolder); 
                         }
-                        System.IO.FileStream outFile = new System.IO.FileStream("Resources\\" + _strSkinfile, System.IO.FileMode.Create, System.IO.FileAccess.Write);
+                        System.IO.FileStream outFile = new System.IO.FileStream(resourceFolder + "\\" + _strSkinfile, System.IO.FileMode.Create, System.IO.FileAccess.Write);
 
                         // Copies in 256-byte chunks until Read returns 0 at the end of the stream.
                         int chunksize = 256;
