@@ -23,7 +23,6 @@ namespace ZalleVia.WAC.RA.UsbPort
         public static extern IntPtr GetPort();
         public ManagementEventWatcher mManagementEventWatcherInsert = null;
         public ManagementEventWatcher mManagementEventWatcherUnplug = null;
-        private bool bPortTimeOut = false;
         private bool _disposing = false;
         /// <summary>
         /// One lock for plug events and the inserted-state check in OpenPort, so a removal cannot
@@ -377,9 +376,7 @@ namespace ZalleVia.WAC.RA.UsbPort
             {
                 
                 LogHelpers.LogInformation("Attempting to close zallevia port...");
-                // Once any read has timed out, the port is no longer closed here, only the field
-                // is cleared.
-                if (_usbPort != null && _usbPort.IsOpen && !bPortTimeOut)
+                if (_usbPort != null && _usbPort.IsOpen)
                 {
                     _usbPort.Close();
                     _usbPort.Dispose();
@@ -447,9 +444,6 @@ namespace ZalleVia.WAC.RA.UsbPort
                 }
                 catch (TimeoutException)
                 {
-                    // This flag is never reset here, so after one timeout ClosePort skips closing
-                    // for the life of this object.
-                    bPortTimeOut = true;
                     string msg = "Receiving response From: " + command + " Timed Out";
                     LogHelpers.LogError(msg);
                     throw new ApplicationException(msg);
