@@ -26,13 +26,14 @@ namespace ZalleVia.WAC.BL.Observer
 			if (MonitorThread != null && MonitorThread.IsAlive)
 				return;
 
+			// Cleared before the thread starts, so a Stop issued before it runs still ends it; a
+			// thread that is no longer the current one ends too, so a Run after Stop(false) never
+			// leaves two polling threads.
+			_stopRunning = false;
 			MonitorThread = new Thread(() =>
 			{
                 LogHelpers.LogVerbose("POLLING STARTED");
-				// Cleared inside the thread, so a Stop issued before the thread starts running can
-				// be overwritten and the loop keeps going.
-				_stopRunning = false;
-				while (!_stopRunning)
+				while (!_stopRunning && MonitorThread == Thread.CurrentThread)
 				{
 					// A firmware upgrade ends the thread directly with return, so "POLLING STOPPED" is not
 					// logged on this path.
