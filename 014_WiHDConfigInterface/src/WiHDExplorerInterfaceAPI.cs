@@ -86,7 +86,7 @@ namespace WiHDConfigInterface
         private ProgressCallback mProgressCallback;
         private BackgroundWorker mBackGroundWorkerProcessTask;
         public bool mSkipUsbEvent = false;
-        Queue mTaskList = new Queue();
+        Queue mTaskList = Queue.Synchronized(new Queue());
         TaskObject mTaskObject = new TaskObject();
         WiHD_SignalStrength_t mSignalStrength = new WiHD_SignalStrength_t();
         WiHD_Firmware_VersionNo_t mHostFirmware = new WiHD_Firmware_VersionNo_t();
@@ -590,6 +590,8 @@ namespace WiHDConfigInterface
             Console.WriteLine(mLogFileName);
             mSbWiHdEventCallBackFunction = aEventCallback;
             mProgressCallback = aProgressCallback;
+            // Replies that arrive before the first SendCommandGetResponse have a sink too.
+            mCallBackFuncString = new CallBackFuncString(CommandResponseCallback);
             mBus = aBus;
             mBusName = aBusName;
             mIsInterfaceOpen = false;
@@ -2461,6 +2463,7 @@ namespace WiHDConfigInterface
                                     result.TaskId = WIHD_TASK_ID.SET_ONE_CLICK_UPGRADE;
                                     result.TaskStatus = SB_TASK_STATUS.SB_TASK_ERROR_OCCURRED;
                                 }
+                                mSkipUsbEvent = false;
                                 if (aTaskObject.mTaskCallback != null)
                                 {
                                     object userobject = Embeddedfirmware;
@@ -2489,6 +2492,7 @@ namespace WiHDConfigInterface
                                     result.TaskId = WIHD_TASK_ID.SET_ONE_CLICK_UPGRADE;
                                     result.TaskStatus = SB_TASK_STATUS.SB_TASK_ERROR_OCCURRED;
                                 }
+                                mSkipUsbEvent = false;
                                 if (aTaskObject.mTaskCallback != null)
                                 {
                                     object userobject = Embeddedfirmware;
@@ -2511,6 +2515,7 @@ namespace WiHDConfigInterface
                             result.TaskId = WIHD_TASK_ID.SET_HOST_FIRMWARE;
                             result.TaskStatus = SB_TASK_STATUS.SB_TASK_ERROR_OCCURRED;
                         }
+                        mSkipUsbEvent = false;
                         if (aTaskObject.mTaskCallback != null)
                         {
                             object userobject = Hostfirmware;
@@ -2532,6 +2537,7 @@ namespace WiHDConfigInterface
                             result.TaskId = WIHD_TASK_ID.SET_HOST_BOOTLOADER;
                             result.TaskStatus = SB_TASK_STATUS.SB_TASK_ERROR_OCCURRED;
                         }
+                        mSkipUsbEvent = false;
                         if (aTaskObject.mTaskCallback != null)
                         {
                             object userobject = HostBootLoader;
@@ -2573,6 +2579,7 @@ namespace WiHDConfigInterface
                             result.TaskId = WIHD_TASK_ID.SET_EMBEDDED_FIRMWARE;
                             result.TaskStatus = SB_TASK_STATUS.SB_TASK_ERROR_OCCURRED;
                         }
+                        mSkipUsbEvent = false;
                         if (aTaskObject.mTaskCallback != null)
                         {
                             object userobject = Embeddedfirmware;
@@ -3484,7 +3491,7 @@ namespace WiHDConfigInterface
                                                     if (s1.IndexOf("ERSP") != -1)
                                                     {
                                                         a1 = s1.Replace("<ERSP>", "");
-                                                        a1 = s1.Replace("</ERSP><EOF>", "");
+                                                        a1 = a1.Replace("</ERSP><EOF>", "");
                                                         a1 = a1.TrimEnd((char[])null);
                                                         mSbEmb.AppendLine(a1);
                                                     }

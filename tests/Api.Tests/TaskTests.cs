@@ -137,6 +137,16 @@ namespace Api.Tests
             Assert.Equal(SB_TASK_STATUS.SB_TASK_TIMEOUT_OCCURED, Perform(WIHD_TASK_ID.GET_CURRENT_WVAN_ID, null, wvan).TaskStatus);
             Assert.Equal("None", wvan.WVAN_ID);
         }
+
+        [Fact]
+        public void AReplyToACommandSentWithoutWaitingLeavesTheReaderRunning()
+        {
+            api.SendCommand("version");
+            Thread.Sleep(1000);
+            string reply = "";
+            Assert.Equal(ERROR_CODE.OK, api.SendCommandGetResponse("version", 3000, ref reply));
+            Assert.Contains("SIMG, PKG 2.3.1", reply);
+        }
     }
 
     /// <summary>

@@ -99,6 +99,9 @@ namespace Api.Tests
 
             AssertEmbeddedImageInFlash();
             Assert.Equal("I2C_ERROR", adapter.Answer("show_version"));
+            // Once the upgrade is over, the adapter's insertion is reported again.
+            api.OnUsbEventHandler(true);
+            Assert.Contains(WIHD_EVENTS.NOTIFY_DEVICE_ADDED, events.ToArray());
         }
 
         [Fact]
@@ -126,6 +129,8 @@ namespace Api.Tests
             Assert.All(adapter.HostFlash, b => Assert.Equal(0xFF, b));
             Assert.All(adapter.BasebandFlash, b => Assert.Equal(0xFF, b));
             Assert.Equal("SIMG, PKG 2.3.1", adapter.Answer("version"));
+            api.OnUsbEventHandler(true);
+            Assert.Contains(WIHD_EVENTS.NOTIFY_DEVICE_ADDED, events.ToArray());
         }
 
         [Fact]
