@@ -14,7 +14,7 @@ namespace WiHDValidate
     public partial class Form1 : Form
     {
         [DllImport("user32.dll",CharSet=CharSet.Auto, CallingConvention=CallingConvention.StdCall)]
-        public static extern void mouse_event(long dwFlags, long dx, long dy, long cButtons, long dwExtraInfo);
+        public static extern void mouse_event(uint dwFlags, int dx, int dy, uint cButtons, UIntPtr dwExtraInfo);
         private const int MOUSEEVENTF_LEFTDOWN = 0x02;
         private const int MOUSEEVENTF_LEFTUP = 0x04;
         private const int MOUSEEVENTF_RIGHTDOWN = 0x08;
@@ -126,7 +126,7 @@ namespace WiHDValidate
             // The start handler is called directly. The cursor is then moved to the button, a
             // click is simulated, and the cursor is put back where it was.
             mBtnStartTest_Click(null, null);
-            Point startPoint = mBtnStartTest.PointToScreen(mBtnStartTest.Location);
+            Point startPoint = mBtnStartTest.Parent.PointToScreen(mBtnStartTest.Location);
 
             // Move the cursor to CurrentPossition
             Point p1 = Cursor.Position;
@@ -135,7 +135,7 @@ namespace WiHDValidate
             int Y = Cursor.Position.Y;
             // mouse_event is user32's, on Windows only; elsewhere (Mono) the cursor just moves.
             if (Environment.OSVersion.Platform == PlatformID.Win32NT)
-                mouse_event(MOUSEEVENTF_LEFTDOWN | MOUSEEVENTF_LEFTUP, X, Y, 0, 0);
+                mouse_event(MOUSEEVENTF_LEFTDOWN | MOUSEEVENTF_LEFTUP, X, Y, 0, UIntPtr.Zero);
 
             // Move the cursor back to CurrentPossition
             Cursor.Position = p1;
@@ -1016,6 +1016,11 @@ namespace WiHDValidate
         mBtnStartTest.Enabled = true;
         mLabelProgressPercentage.Text = "100 %";
         string resultInCSVFileFormat = "";
+        // A step that threw ended the run early: that fails the module too.
+        if (e.Error != null)
+        {
+            FailCount++;
+        }
         // Update Result Now
         if (FailCount > 0)
         {
@@ -1119,9 +1124,21 @@ namespace WiHDValidate
         mPictureBox.Visible = false;
             mLabelProgressPercentage.Visible = false;
         // The worker stops only at the next step boundary. The defaults and power-off requests
-        // below run on the UI thread straight away and don't wait for it.
+        // below wait for it, so they never share the API with a running step; its completion is
+        // posted to this thread, so the wait pumps messages.
         mBackgroundWorker.CancelAsync();
         mAbortTest = true;
+        while (mBackgroundWorker.IsBusy)
+        {
+            System.Threading.Thread.Sleep(10);
+            Application.DoEvents();
+        }
+        // Without an instance no device was reached: there is nothing to restore.
+        if (mApi == null)
+        {
+            Application.Exit();
+            return;
+        }
         Console.WriteLine("NVRAM_DEFAULTS_EMBEDDED");
         SbWiHdTaskCallBackFunction TaskCompleteCallback1 = null;
         WiHD_Result_t aWiHDResult = new WiHD_Result_t();
@@ -1267,6 +1284,11 @@ namespace WiHDValidate
 
     private void mBtnReloadTestFileAndSettingFile_Click(object sender, EventArgs e)
     {
+        // The running test goes through the step list, so it is not reloaded under it.
+        if (mBackgroundWorker.IsBusy)
+        {
+            return;
+        }
         InitListView();
     }
 

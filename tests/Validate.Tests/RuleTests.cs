@@ -69,6 +69,27 @@ namespace Validate.Tests
             Assert.Equal("ZalleVia_DMC_ModuleTestReport.csv", Text("mEditBoxReportFileName"));
         }
 
+        /// <summary>
+        /// A step that throws (a device step before CREATE_INSTANCE) fails the module; Abort
+        /// while no instance exists waits for the running step and ends the program.
+        /// </summary>
+        [Fact]
+        public void AStepThatThrowsFailsTheModule_AbortWithoutAnInstanceEnds()
+        {
+            string list = WriteFile("list.txt", "POWER_ON");
+            Start();
+            ChooseFile("mBtnOpenTestFile", list);
+            SetText("mEditBoxWiHDModuleSerailNo", "SN_THROWS");
+
+            Assert.Equal("FAIL", RunTest(30));
+            Assert.Contains("RESULT=FAIL", Report("SN_THROWS"));
+
+            File.WriteAllLines(list, new[] { "DELAY 2000", "CREATE_INSTANCE" });
+            Click("mBtnStartTest");
+            Click("mBtnAbortTest");
+            Assert.True(Ended(10));
+        }
+
         private static System.Tuple<string, Color> Tuple(System.Tuple<string, string, Color> row)
         {
             return System.Tuple.Create(row.Item2, row.Item3);
