@@ -152,7 +152,9 @@ namespace Api.Tests
             api.UpgradeFirmwareEmbedded(imageFile, (p, s) => reports.Add(s));
 
             Assert.Equal("EMBEDDED_PROGRAMMING=FAIL", WaitForOutcome("EMBEDDED_PROGRAMMING="));
-            Assert.Contains("dongle not found", WaitForOutcome("<INFO>ERROR:"));
+            // Without the dongle the configuration ranges can't be read, so no erase is tried (an
+            // erase would report its failure).
+            Assert.DoesNotContain(reports.ToArray(), r => ((string)r).StartsWith("<INFO>ERROR:"));
             Assert.All(adapter.BasebandFlash, b => Assert.Equal(0xFF, b));
         }
 

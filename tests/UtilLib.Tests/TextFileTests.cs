@@ -1,5 +1,6 @@
 using System.Collections;
 using System.IO;
+using System.Linq;
 using UtilLib;
 using Xunit;
 
@@ -38,6 +39,32 @@ namespace UtilLib.Tests
 
             Assert.Equal(ERROR_CODE.ERROR, Util.LoadTextArrayListFromFile(Path.Combine(Path.GetTempPath(), "no-such-test-list.txt"), ref list));
             Assert.Equal(new object[] { "EMBEDDED_VERSION=SDK_3" }, list.ToArray());
+        }
+
+        [Fact]
+        public void BinaryImagesHoldAllTheirDataAndNoMoreAndACutRecordFails()
+        {
+            string srecFile = Path.GetTempFileName(), binFile = Path.GetTempFileName();
+            File.WriteAllLines(srecFile, new[] { "S30700000010AABB83", "S307000000001122C5" });
+
+            Util.ConvertSREC2Bin(srecFile, binFile);
+            Assert.Equal(new byte[] { 0x11, 0x22 }.Concat(Enumerable.Repeat((byte)0xFF, 14)).Concat(new byte[] { 0xAA, 0xBB }), File.ReadAllBytes(binFile));
+
+            byte[] buffer = new byte[0x40];
+            string s0 = "", s7 = "";
+            int lastOffset = 0;
+            uint lastAddress = 0;
+            Assert.Equal(ERROR_CODE.OK, Util.ConvertSREC2Bin(srecFile, 0, 0xFF, ref buffer, ref s0, ref s7, ref lastOffset, ref lastAddress));
+            File.AppendAllLines(srecFile, new[] { "S3070000002033" });
+            Assert.Equal(ERROR_CODE.ERROR, Util.ConvertSREC2Bin(srecFile, 0, 0xFF, ref buffer, ref s0, ref s7, ref lastOffset, ref lastAddress));
+            Assert.Equal(ERROR_CODE.ERROR, Util.ConvertSREC2Bin(srecFile + ".missing", 0, 0xFF, ref buffer, ref s0, ref s7, ref lastOffset, ref lastAddress));
+
+            ushort[] words = { 0x0201, 0x0403, 0x0605 };
+            Util.WriteByteBufferToFile(binFile, ref words, 2);
+            Assert.Equal(new byte[] { 1, 2, 3, 4 }, File.ReadAllBytes(binFile));
+
+            File.Delete(srecFile);
+            File.Delete(binFile);
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Specialized;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -24,6 +25,25 @@ namespace UtilLib.Tests
         /// Mono's Windows Forms keeps to one UI thread, so every dialog is shown from this one.
         /// </summary>
         private static readonly BlockingCollection<Action> UiThread = StartUiThread();
+
+        /// <summary>
+        /// Runs f on the UI thread and gives back its result (or its failure, on this thread).
+        /// </summary>
+        internal static T OnUiThread<T>(Func<T> f)
+        {
+            T result = default(T);
+            Exception error = null;
+            ManualResetEvent done = new ManualResetEvent(false);
+            UiThread.Add(() =>
+            {
+                try { result = f(); }
+                catch (Exception e) { error = e; }
+                finally { done.Set(); }
+            });
+            Assert.True(done.WaitOne(10000));
+            Assert.Null(error);
+            return result;
+        }
 
         private static BlockingCollection<Action> StartUiThread()
         {
@@ -106,6 +126,55 @@ namespace UtilLib.Tests
 
             Assert.Equal(new[] { "1", "0" }, counts);
             Assert.Equal(image.Skip(0x20000).Take(0x1000), adapter.BasebandFlash.Skip(0x20000).Take(0x1000));
+        }
+    }
+
+    /// <summary>
+    /// The dialogs' edit boxes and log boxes, on the dialogs' UI thread.
+    /// </summary>
+    public class ControlTests
+    {
+        [Fact]
+        public void MisalignedEditBoxValuesAreRefused()
+        {
+            ERROR_CODE[] results = UpgradeDialogTests.OnUiThread(() =>
+            {
+                TextBox hex = new TextBox { Text = "0x1002" }, dec = new TextBox { Text = "4098", Tag = "10" };
+                TextBox six = new TextBox { Text = "6", Tag = "10" }, minusEight = new TextBox { Text = "-8", Tag = "10" };
+                ErrorProvider errors = new ErrorProvider();
+                uint address = 0;
+                int count = 0;
+                return new[]
+                {
+                    Util.CommonCodeForEditBoxLeave(ref hex, ref errors, 0, 0xFFFF, ref address, 4),
+                    Util.CommonCodeForEditBoxLeave(ref dec, ref errors, 0, 0xFFFF, ref address, 4),
+                    Util.CommonCodeForEditBoxLeave(ref six, ref errors, -100, 100, ref count, 4),
+                    Util.CommonCodeForEditBoxLeave(ref minusEight, ref errors, -100, 100, ref count, 4),
+                };
+            });
+            Assert.Equal(new[] { ERROR_CODE.ERROR, ERROR_CODE.ERROR, ERROR_CODE.ERROR, ERROR_CODE.OK }, results);
+        }
+
+        [Fact]
+        public void TaggedLogLinesAreColouredAndTheUsersSelectionIsNot()
+        {
+            Color[] colours = UpgradeDialogTests.OnUiThread(() =>
+            {
+                RichTextBox log = new RichTextBox();
+                log.AppendText("earlier line\r\n");
+                log.Select(0, 7);
+                Color earlier = log.SelectionColor;
+                string text = "(1)UE: failed\r\n(2)UI: noted";
+                TextWriter noFile = null;
+
+                Util.AppendText(ref log, ref text, false, false, false, true, ref noFile, 0, 0, true);
+
+                Func<string, Color> colourOf = s => { log.Select(log.Text.IndexOf(s), s.Length); return log.SelectionColor; };
+                return new[] { earlier, colourOf("earlier"), colourOf("(1)UE"), colourOf("(2)UI") };
+            });
+            Assert.Equal(colours[0], colours[1]);
+            Assert.Equal(Color.Red, colours[2]);
+            Assert.Equal(Color.Blue, colours[3]);
         }
     }
 

@@ -249,10 +249,11 @@ namespace LorraTo
 
             BackgroundWorker aBackGroundWorker = null;
 
-            // One programmer instance is built and then started TotalNoOfIteration times. The
-            // interface, file and image choice are read once, when work begins.
+            // One programmer instance is built and then started TotalNoOfIteration times, or until
+            // Exit cancels the worker. The interface, file and image choice are read once, when
+            // work begins.
             EmbeddedProgrammer aEmbeddedProgrammer = new EmbeddedProgrammer(mEmbeddedProgrammingIntf, mUpgradeEmbeddedSoftwareFileName, mImage2, ref aBackGroundWorker);
-            for (int i = 0; i < TotalNoOfIteration; i++)
+            for (int i = 0; i < TotalNoOfIteration && !mBackgroundWorker.CancellationPending; i++)
             {
                 aErrorCode = aEmbeddedProgrammer.Start();
                 // Each run counts as exactly one pass or one fail. The UI thread reads these

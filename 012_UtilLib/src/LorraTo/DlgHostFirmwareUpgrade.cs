@@ -60,9 +60,6 @@ namespace LorraTo
             }
             obj = new Atmel91SambaWithStage1BootLoader(mUpgradeHostSoftwareFileName, mBackgroundWorker);
             obj.mLog2File = mChecBoxLogProgress.Checked;
-            // Blocks a second click while the worker runs, since RunWorkerAsync throws when the
-            // worker is already busy.
-            mBtnUpgradeHost.Enabled = false;
             // Counts restart at zero on every click and are not accumulated across runs.
             PassCount = 0;
             mEditBoxPassCount.BackColor = Color.LightGray;
@@ -74,6 +71,9 @@ namespace LorraTo
                 mLabelStartTime.Text = "";
                 mLabelEndTime.Text = "";
                 mLabelStartTime.Text = "Start Time: " + Util.GetDateTimeInString(true);
+                // Blocks a second click while the worker runs, since RunWorkerAsync throws when the
+                // worker is already busy.
+                mBtnUpgradeHost.Enabled = false;
                 mBackgroundWorker.RunWorkerAsync();
             }
         }

@@ -22,7 +22,8 @@ namespace UserControlLib
 			hitRow = -1;
 			hitCol = -1;
 
-			toolTip1 = new ToolTip();
+			components = new Container();
+			toolTip1 = new ToolTip(components);
 			// The tip appears only after the pointer rests for 1000 ms.
 			toolTip1.InitialDelay = 1000;
 
@@ -107,7 +108,7 @@ namespace UserControlLib
 				return null;
 			}
 			BindingManagerBase bmgr = this.BindingContext[ this.DataSource , this.DataMember ];
-			if( bmgr == null ) {
+			if( bmgr == null || bmgr.Position < 0 ) {
 				return null;
 			}             
 			// The cast succeeds only when the bound list holds DataRowView items, as a DataTable

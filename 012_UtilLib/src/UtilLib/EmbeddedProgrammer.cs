@@ -77,9 +77,17 @@ namespace UtilLib
                         aResult = Util.mCyclops.mFtdi_B.SPI_ReadBlockOfMemoryFromFlash_Max64K(0x8000, (uint)0x9FFF, ref aDataFromFlash_0x8000_to_0x9FFF);
 
                         // read the flash to preserve 0xA000 - 0xBFFF
-                        aResult = Util.mCyclops.mFtdi_B.SPI_ReadBlockOfMemoryFromFlash_Max64K(0xA000, (uint)0xBFFF, ref aDataFromFlash_0xA000_to_0xBFFF);
+                        if (aResult == ERROR_CODE.OK)
+                        {
+                            aResult = Util.mCyclops.mFtdi_B.SPI_ReadBlockOfMemoryFromFlash_Max64K(0xA000, (uint)0xBFFF, ref aDataFromFlash_0xA000_to_0xBFFF);
+                        }
 
-                        aResult = Util.mCyclops.mFtdi_B.SPI_EraseFlash(ref mBackgroundWorker);
+                        // The flash is erased only when both ranges were read, so that they can be
+                        // written back.
+                        if (aResult == ERROR_CODE.OK)
+                        {
+                            aResult = Util.mCyclops.mFtdi_B.SPI_EraseFlash(ref mBackgroundWorker);
+                        }
                         Util.mCyclops.mFtdi_B.SPI_ReleaseBus();
 
                         if (aResult == ERROR_CODE.OK)
@@ -195,10 +203,10 @@ namespace UtilLib
                         {
                             return aResult;
                         }
-                        // This throws if the device returned no event lines. A non-OK reply
-                        // returns aResult, which is still OK here, without programming anything.
+                        // A reply other than OK fails the upgrade before anything is programmed.
                         if ((String)aEventResponse[0] != "OK<EOF>")
                         {
+                            aResult = ERROR_CODE.ERROR;
                             return aResult;
                         }
 
@@ -279,7 +287,7 @@ namespace UtilLib
                         }
 
                         Util.mProgressPercentage = 0;
-                        Util.mProgressMessage = "<INFO>Please wait, Application region is getting erased</INFO><EOF>";
+                        Util.mProgressMessage = "Please wait, Application region is getting erased";
                         if (mBackgroundWorker != null)
                         {
                             mBackgroundWorker.ReportProgress(Util.mProgressPercentage, "<INFO>" + Util.mProgressMessage + "</INFO><EOF>");
@@ -307,10 +315,11 @@ namespace UtilLib
                         aTempResponse = aTempResponse.Replace("\r", "");
                         aTempResponse = aTempResponse.Replace("\n", "");
 
-                        // This returns aResult unchanged, which is OK at this point, and the
-                        // programming status stays unset as done.
+                        // An erase reply without OK fails the upgrade, and the programming status
+                        // stays unset as done.
                         if (aTempResponse.IndexOf("OK") == -1)
                         {
+                            aResult = ERROR_CODE.ERROR;
                             return aResult;
                         }
                         // These offsets and lengths must match the EMBEDDED_UART_RAW case. Only

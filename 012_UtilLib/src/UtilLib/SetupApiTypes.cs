@@ -9,9 +9,9 @@ namespace UtilLib
     {
         DIGCF_DEFAULT = 1,
         DIGCF_PRESENT = 2,
-        DIGCF_ALLCLASSES = 3,
-        DIGCF_PROFILE = 4,
-        DIGCF_DEVICEINTERFACE = 5,
+        DIGCF_ALLCLASSES = 4,
+        DIGCF_PROFILE = 8,
+        DIGCF_DEVICEINTERFACE = 16,
     }
 
     internal enum DriverType : uint

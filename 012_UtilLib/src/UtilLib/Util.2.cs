@@ -136,10 +136,10 @@ namespace UtilLib
             {
                 if (s[1] == '3')
                 {
-                    // The four characters starting at index 5 are parsed as decimal. If the parse
+                    // The four characters starting at index 5 are parsed as hex. If the parse
                     // fails, Address stays 0, so the range check then runs against 0.
                     strAddress = s.Substring(5, 4);
-                    Util.GetUInt32FromString(strAddress, 0, UInt32.MaxValue, ref Address);
+                    Util.GetDWordFromHexaAsciiString(strAddress, 0, UInt32.MaxValue, ref Address);
                     if (Address >= aMin && Address <= aMax)
                     {
                         lineWasFound = true;
@@ -377,6 +377,7 @@ namespace UtilLib
                 {
                     LogException(ref e);
                 }
+                mRegistryKey.Close();
 
             }
             catch (Exception)
@@ -407,6 +408,7 @@ namespace UtilLib
                 {
                     LogException(ref e);
                 }
+                mRegistryKey.Close();
                 // An existing but empty value is also replaced by the default and written back to
                 // the registry.
                 if (aValue == null || aValue == "")
@@ -447,6 +449,7 @@ namespace UtilLib
                 {
                     LogException(ref e);
                 }
+                mRegistryKey.Close();
                 if (aValue == null || aValue == "")
                 {
                     Save2Registry(aKey, aDefaultValue);

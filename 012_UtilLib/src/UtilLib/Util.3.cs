@@ -69,8 +69,7 @@ namespace UtilLib
 					tempStr += string.Format("{0:d}", aAlignmentInTermsOfBytes) + " bytes";
 
 					aErrorProvider.SetError(aTextBox, tempStr);
-					// mERROR_CODE is still OK here, so callers see success even though the box
-					// shows an alignment error.
+					mERROR_CODE = ERROR_CODE.ERROR;
 					return mERROR_CODE;
 				}
 
@@ -106,6 +105,7 @@ namespace UtilLib
 					tempStr += string.Format("{0:d}", aAlignmentInTermsOfBytes) + " bytes";
 
 					aErrorProvider.SetError(aTextBox, tempStr);
+					mERROR_CODE = ERROR_CODE.ERROR;
 					return mERROR_CODE;
 				}
 
@@ -155,12 +155,13 @@ namespace UtilLib
 					return mERROR_CODE;
 				}
 				// the Alignment is done with binary "AND"
-				if ((uint) (aData & ~Alignment) != aData)
+				if ((aData & ~(int) Alignment) != aData)
 				{
 					string tempStr = "Invalid value entered, it should align to ";
 					tempStr += string.Format("{0:d}", aAlignmentInTermsOfBytes) + " bytes";
 
 					aErrorProvider.SetError(aTextBox, tempStr);
+					mERROR_CODE = ERROR_CODE.ERROR;
 					return mERROR_CODE;
 				}
 
@@ -1009,8 +1010,8 @@ namespace UtilLib
 
 		/// <summary>
 		/// Converts an S-record file into a flat binary image of at most 0x400000 bytes. Only S3
-		/// records are loaded and S0 lines are skipped; every other record type is ignored. The
-		/// return value is always -1, so callers cannot tell success from failure by it.
+		/// records are loaded and S0 lines are skipped; every other record type is ignored. It
+		/// returns 0 once the whole file has been read, and -1 otherwise.
 		/// </summary>
 		public static int ConvertSREC2Bin(string aSourceFileName,string aDestinationFileName)
 		{
@@ -1023,6 +1024,7 @@ namespace UtilLib
 			}
 
 			int 	Offset = 0;
+			int		EndOffset = 0;
 			int		ErrorCode = -1;
 
 			if (aSourceFileName == "")
@@ -1081,26 +1083,29 @@ namespace UtilLib
 											byte aDataByte = Util.GetByteFromHexaAsciiString(aDataInAscii);
 											Buffer[Offset] = aDataByte;
 											Offset++;
+											EndOffset = Math.Max(EndOffset, Offset);
 										}
 									}
 								}
 								else
 								{
+									// End of file: every line was read.
+									ErrorCode = 0;
 									break;
 								}
 								
 							}
 							catch (Exception)
 							{
-								// A line too short to index, such as an empty line, or a bad hex
-								// pair ends parsing. The data loaded so far is still written.
+								// A line too short to index, such as an empty line, ends
+								// parsing. The data loaded so far is still written, but -1 is
+								// returned.
 								break;
 							}
 						}
-						// Only the first Offset bytes are written, and Offset is where the last
-						// loaded S3 record ended. If the records are not in ascending address
-						// order, data past that point is dropped from the file.
-						UtilLib.Util.WriteByteBufferToFile(aDestinationFileName,ref Buffer,Offset);
+						// The image is written up to the highest byte loaded, so records that are not in
+						// ascending address order are all kept.
+						UtilLib.Util.WriteByteBufferToFile(aDestinationFileName,ref Buffer,EndOffset);
 					}
 				}
 				catch ( Exception ex )
@@ -1115,8 +1120,8 @@ namespace UtilLib
 		/// Loads S3 data into the caller's Buffer at (address - aValidMinAddress). Records whose
 		/// start address is outside [aValidMinAddress, aValidMaxAddress] are skipped whole. Records
 		/// that run past the max address or the buffer end are cut short. The S0 and S7 lines are
-		/// returned unparsed. The result is OK even when reading fails part way, because errors are
-		/// only logged.
+		/// returned unparsed. A read that fails part way, a missing file or a line cut short is
+		/// logged and gives ERROR.
 		/// </summary>
 		public static ERROR_CODE ConvertSREC2Bin(string aSourceFileName,uint aValidMinAddress,uint aValidMaxAddress,ref byte [] Buffer,ref string aS0Info,ref string aS7Info,ref int aStorageOffsetForMic,ref uint aLastAddressFound)
 		{
@@ -1216,6 +1221,7 @@ namespace UtilLib
 						catch (Exception ex)
 						{
 							LogException(ref ex);
+							ErrorCode = ERROR_CODE.ERROR;
 							break;
 						}
 					}
@@ -1229,6 +1235,7 @@ namespace UtilLib
 			catch ( Exception ex )
 			{
 				LogException(ref ex);
+				ErrorCode = ERROR_CODE.ERROR;
 			}
 
 			return ErrorCode;
@@ -1358,11 +1365,10 @@ namespace UtilLib
 				}
 					
 				BinaryWriter bw = new BinaryWriter (File.OpenWrite(aFileName));
-				// The whole array is written as 2-byte little-endian values, and aLength is not
-				// used.
-				foreach (ushort data in aBuffer)
+				// The first aLength values are written, each as 2 little-endian bytes.
+				for (int i = 0; i < aLength; i++)
 				{
-					bw.Write (data);
+					bw.Write (aBuffer[i]);
 				}
 				bw.Close () ;
 			}

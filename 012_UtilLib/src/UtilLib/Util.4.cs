@@ -830,8 +830,8 @@ namespace UtilLib
 
         /// <summary>
         /// Formats four 32-bit words per output line, with the address advancing by 16 each line.
-        /// The loop steps i by 4 and uses it as a word index, and it reads Buffer[i + 3], so Buffer
-        /// needs at least ceil(LengthInNoOfBytes / 4) * 4 words.
+        /// The loop steps i by 4 words up to LengthInNoOfBytes / 4 and reads Buffer[i + 3], so
+        /// Buffer needs whole lines of 4 words.
         /// </summary>
         public static string GetBufferDumpInText(uint aAddress, ref uint[] Buffer, uint LengthInNoOfBytes)
         {
@@ -839,7 +839,7 @@ namespace UtilLib
             string lStr = "";
             UInt32[] Array32bit = new UInt32[4];
 
-            for (uint i = 0; i < LengthInNoOfBytes; i += 4)
+            for (uint i = 0; i < LengthInNoOfBytes / 4; i += 4)
             {
                 string lStr2 = "";
 
@@ -1229,8 +1229,8 @@ namespace UtilLib
             using (StreamWriter sw = new StreamWriter(fs))
             {
                 sw.BaseStream.Seek(0, SeekOrigin.End);
-                // WriteLine("\r\n") appends two line breaks, that is CRLF CRLF, not one.
-                sw.WriteLine("\r\n");
+                // Write, not WriteLine, so exactly one CRLF is appended.
+                sw.Write("\r\n");
                 sw.Flush();
             }
         }

@@ -158,8 +158,11 @@ namespace UtilLib
             aCommandString = aCommandString.Trim();
             aCommandString = aCommandString.TrimEnd();
             aCommandString = aCommandString.TrimStart();
-            // A single pass only halves runs of spaces: four spaces become two.
-            aCommandString = aCommandString.Replace("  ", " ");
+            // Repeated until no double space is left, so a run of any length becomes one space.
+            while (aCommandString.IndexOf("  ") != -1)
+            {
+                aCommandString = aCommandString.Replace("  ", " ");
+            }
             return aCommandString;
         }
 
@@ -395,8 +398,7 @@ namespace UtilLib
         }
 
         /// <summary>
-        /// Above 1000 items, 800 entries are removed starting at index 1, so item 0 stays. Each
-        /// removal shifts the list, so every other item in that range goes.
+        /// Above 1000 items, the oldest 800 entries, at the top of the list, are removed.
         /// </summary>
         private void ScrollToBottomOfListBox(ListBox lstResults)
         {
@@ -408,7 +410,7 @@ namespace UtilLib
                 {
                     for (int nCount = 1; nCount <= 800; nCount++)
                     {
-                        lstResults.Items.RemoveAt(nCount);
+                        lstResults.Items.RemoveAt(0);
                     }
                 }
 
@@ -628,8 +630,8 @@ namespace UtilLib
         }
 
         /// <summary>
-        /// Splits aLength bytes from aData into packets of 56 payload bytes. Only the last packet
-        /// carries the overhead: a 4-byte CRC32 of the whole range, then the 5 characters
+        /// Splits aLength bytes from aData into packets of up to 56 payload bytes. Only the last
+        /// packet carries the overhead: a 4-byte CRC32 of the whole range, then the 5 characters
         /// "&lt;EOF&gt;".
         /// </summary>
         public static void UsbSpi_CreatePacket(UInt16 aCommandCode,ref byte[] aData,int aOffset,int aLength, ref ArrayList aResultList)
@@ -646,7 +648,8 @@ namespace UtilLib
 
             // The count of packets makes room for the 9 overhead bytes. 100 data bytes give
             // (100+9+55)/56 = 2 packets: 56 bytes, then 44 + 9. Exactly 56 data bytes give 2
-            // packets, and the last one holds 0 data bytes plus the overhead.
+            // packets, and the last one holds 0 data bytes plus the overhead. So do 50 data
+            // bytes: 50, then 0 + 9.
             usTotalPacket = (UInt16)((aLength + nLengthOfDataOverhead + usPayloadSize - 1) / usPayloadSize);
 
             for (int nCount = 0; nCount < usTotalPacket; nCount++)
@@ -659,11 +662,10 @@ namespace UtilLib
                 {
                     // mPayLoadLength counts only data bytes, while mPayLoad on the last packet is
                     // 9 bytes longer. A receiver must not treat the two as equal.
-                    obj.mPayLoadLength = (UInt16)(aLength - (nCount *usPayloadSize));
+                    obj.mPayLoadLength = (UInt16)Math.Max(0, aLength - (nCount *usPayloadSize));
                     obj.mPayLoad = new byte[obj.mPayLoadLength + nLengthOfDataOverhead];
-                    // Data is read from nCount * 56, not from aOffset, although the CRC above
-                    // covers aData from aOffset. The two only match while aOffset is 0.
-                    CopyByteArrayToByteArray(ref aData, nCount * usPayloadSize, ref obj.mPayLoad, 0, obj.mPayLoadLength); 
+                    // Data is read from aOffset + nCount * 56, the same range the CRC above covers.
+                    CopyByteArrayToByteArray(ref aData, aOffset + nCount * usPayloadSize, ref obj.mPayLoad, 0, obj.mPayLoadLength); 
                     StoreUInt32ToByteArray(crc32CheckSum, ref obj.mPayLoad,  obj.mPayLoadLength);
                     // "<EOF>" starts at data length + 4, which is right after the 4 CRC bytes.
                     CopyStringToByteArray("<EOF>", ref obj.mPayLoad, obj.mPayLoadLength + nLengthOfHeader);
@@ -671,9 +673,9 @@ namespace UtilLib
                 }
                 else
                 {
-                    obj.mPayLoadLength = usPayloadSize;
+                    obj.mPayLoadLength = (UInt16)Math.Min(usPayloadSize, aLength - (nCount * usPayloadSize));
                     obj.mPayLoad = new byte[obj.mPayLoadLength];
-                    CopyByteArrayToByteArray(ref aData, nCount * usPayloadSize, ref obj.mPayLoad, 0, usPayloadSize);
+                    CopyByteArrayToByteArray(ref aData, aOffset + nCount * usPayloadSize, ref obj.mPayLoad, 0, obj.mPayLoadLength);
                 }
                 obj.mTotalNoOfPacket = usTotalPacket;
                 aResultList.Add(obj);
@@ -821,9 +823,9 @@ namespace UtilLib
         public static ERROR_CODE TxRxCommandForNxp(SerialPort aCommPort, uint aOpCode, string aTxCommand, ref string aRxResponse)
         {
             CommandResponseForNxp = "";
-            // A new event is created for each call and the response field is shared, so only one
+            // The one event is reset for each call and the response field is shared, so only one
             // request may be in flight at a time.
-            AutoResetEventTxRxCommandForNxp = new AutoResetEvent(false);
+            AutoResetEventTxRxCommandForNxp.Reset();
             TxRxCommandResponseForNxp = TxRxCommandResponseForNxpCallBackFunc;
 
             TxCommandForNxp(aCommPort, aOpCode, aTxCommand);
@@ -843,7 +845,7 @@ namespace UtilLib
         public static ERROR_CODE TxRxCommandForNxp(SerialPort aCommPort, uint aOpCode, ref byte [] aTxCommand , ref byte[] aRxResponse)
         {
             CommandResponseForNxp1KBuffer = null;
-            AutoResetEventTxRxCommandForNxp = new AutoResetEvent(false);
+            AutoResetEventTxRxCommandForNxp.Reset();
             TxRxCommandResponseForNxpByte = TxRxCommandResponseForNxpCallBackFunc;
 
             Log2File(ref aTxCommand, mLogToFile);
@@ -895,30 +897,41 @@ namespace UtilLib
         }
 
         /// <summary>
-        /// Returns OK even on timeout, and the response is then an empty string.
+        /// Waits up to 3 s for the callback to set the event. An empty reply is treated the same as
+        /// a timeout.
         /// </summary>
         public static ERROR_CODE TxRxCommandForTensilica(SerialPort aCommPort, uint aOpCode, string aTxCommand, ref string aRxResponse)
         {
             CommandResponseForTensilica = "";
-            AutoResetEventTxRxCommandForTensilica = new AutoResetEvent(false);
+            AutoResetEventTxRxCommandForTensilica.Reset();
             TxRxCommandResponseForTensilica = TxRxCommandResponseForTensilicaCallBackFunc;
 
             TxCommandForTensilica(aCommPort, aOpCode, aTxCommand);
             AutoResetEventTxRxCommandForTensilica.WaitOne(3000, true);
+            if (CommandResponseForTensilica == "")
+            {
+                return ERROR_CODE.ERROR;
+            }
+
             aRxResponse = CommandResponseForTensilica;
             return ERROR_CODE.OK;
         }
 
         public static ERROR_CODE TxRxCommandForTensilica(SerialPort aCommPort, uint aOpCode, ref byte [] aTxCommand, ref byte[] aRxResponse)
         {
-            // This clears the string field, not the byte buffer, so after a timeout aRxResponse
-            // gets whatever buffer an earlier reply left behind.
-            CommandResponseForTensilica = "";
-            AutoResetEventTxRxCommandForTensilica = new AutoResetEvent(false);
+            // The byte buffer is cleared first, so a null buffer after the wait means no reply
+            // came in time.
+            CommandResponseForTensilica1KBuffer = null;
+            AutoResetEventTxRxCommandForTensilica.Reset();
             TxRxCommandResponseForTensilicaByte = TxRxCommandResponseForTensilicaCallBackFunc;
 
             TxCommandForTensilica(aCommPort, aOpCode, ref aTxCommand);
             AutoResetEventTxRxCommandForTensilica.WaitOne(3000, true);
+            if (CommandResponseForTensilica1KBuffer == null)
+            {
+                return ERROR_CODE.ERROR;
+            }
+
             aRxResponse = CommandResponseForTensilica1KBuffer;
             return ERROR_CODE.OK;
         }

@@ -364,9 +364,9 @@ namespace UtilLib
 
                     int j = 0;
                     string tMessage = mm.Message;
-                    // "%%" is collapsed first, so a literal percent in the template is then read
-                    // as the start of a placeholder like any other '%'.
-                    tMessage = tMessage.Replace("%%", "%");//Replace all %% with one %.
+                    // A literal "%%" is set aside as a NUL first, so only a single '%' opens a
+                    // placeholder, and it is put back as one '%' after the translation.
+                    tMessage = tMessage.Replace("%%", "\0");//Replace all %% with a NUL.
 
                     int lPercentagepositionCount = 0;
                     foreach (char c in tMessage)
@@ -377,8 +377,8 @@ namespace UtilLib
 
                     string FormattedString = "";
                     // lHasSignBit records which placeholders were integer conversions. It is sized
-                    // by the '%' count after collapsing, which is never less than the number of
-                    // placeholders produced.
+                    // by the '%' count after "%%" is set aside, which is never less than the number
+                    // of placeholders produced.
                     bool[] lHasSignBit = new bool[lPercentagepositionCount];
                     // This loop turns a printf-style template into a .NET composite format string.
                     // For example, "val=%4x n=%d" becomes "val={0:x4} n={1:d}". Each '%' opens
@@ -390,13 +390,14 @@ namespace UtilLib
                     for (int i = 0; i < tMessage.Length; i++)
                     {
                         string tWidth = "";
-                        if (tMessage[i] == '%')
+                        if ((tMessage[i] == '%') && (i + 1 < tMessage.Length))
                         {
                             FormattedString = FormattedString + "{" + j.ToString() + ":";
 
-                            // The index is advanced past '%' and the optional width digits without
-                            // a bounds check. The template is expected to have a conversion letter
-                            // after every '%'.
+                            // A '%' at the very end is not taken here and is copied as text.
+                            // Otherwise the index is advanced past '%' and the optional width
+                            // digits without a bounds check, so a conversion letter is expected
+                            // after every other '%'.
                             i++;
                             if ((tMessage[i] >= '0') && (tMessage[i] <= '9'))
                             {
@@ -447,8 +448,14 @@ namespace UtilLib
                         else
                         {
                             FormattedString = FormattedString + tMessage[i];
+                            // A brace is doubled so String.Format prints it as text.
+                            if ((tMessage[i] == '{') || (tMessage[i] == '}'))
+                            {
+                                FormattedString = FormattedString + tMessage[i];
+                            }
                         }
                     }
+                    FormattedString = FormattedString.Replace("\0", "%");
 
                     string lRes = "";
                     // Only 0 to 6 placeholders are passed arguments, matching the six parameter
@@ -536,7 +543,7 @@ namespace UtilLib
 
                     int j = 0;
                     string tMessage = mm.Message;
-                    tMessage = tMessage.Replace("%%", "%");//Replace all %% with one %.
+                    tMessage = tMessage.Replace("%%", "\0");//Replace all %% with a NUL.
 
                     int lPercentagepositionCount = 0;
                     foreach (char c in tMessage)
@@ -552,7 +559,7 @@ namespace UtilLib
                     for (int i1 = 0; i1 < tMessage.Length; i1++)
                     {
                         string tWidth = "";
-                        if (tMessage[i1] == '%')
+                        if ((tMessage[i1] == '%') && (i1 + 1 < tMessage.Length))
                         {
                             FormattedString = FormattedString + "{" + j.ToString() + ":";
 
@@ -599,8 +606,13 @@ namespace UtilLib
                         else
                         {
                             FormattedString = FormattedString + tMessage[i1];
+                            if ((tMessage[i1] == '{') || (tMessage[i1] == '}'))
+                            {
+                                FormattedString = FormattedString + tMessage[i1];
+                            }
                         }
                     }
+                    FormattedString = FormattedString.Replace("\0", "%");
 
                     string lRes = "";
                     switch (j)

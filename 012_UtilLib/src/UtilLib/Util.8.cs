@@ -35,7 +35,7 @@ namespace UtilLib
                     if (!aBackgroundWorker.IsBusy)
                         break;
                     System.Threading.Thread.Sleep(1);
-                    if (aDoApplicationDoEvent == true)
+                    if ((aDoApplicationDoEvent == true) || (SynchronizationContext.Current is WindowsFormsSynchronizationContext))
                         System.Windows.Forms.Application.DoEvents();
                 }
             }
@@ -155,8 +155,7 @@ namespace UtilLib
 
         public static DialogResult MessageBoxShow(string aMessage, string aProductName, MessageBoxButtons aBtn)
         {
-            string aZalleViaStudioWindowText = GetZalleViaStudioWindowText();
-            return (MessageBox.Show(aMessage, aZalleViaStudioWindowText, aBtn));
+            return (MessageBox.Show(aMessage, aProductName, aBtn));
         }
 
         public static DialogResult MessageBoxShow(string aMessage, string aProductName, MessageBoxButtons aBtn, MessageBoxIcon aWarning)
@@ -550,10 +549,11 @@ namespace UtilLib
                     {
                         aTempInt = aRichTextBox.SelectionStart;
                         aTempInt2 = aRichTextBox.SelectionLength;
+                        aRichTextBox.Select(aRichTextBox.TextLength, 0);
                         
                         // Lines whose tag after ')' ends in "E: " are drawn red. Lines whose tag
-                        // ends in "I: " are drawn blue. The colour must be set before AppendText
-                        // so the new text takes it.
+                        // ends in "I: " are drawn blue. The caret is first moved to the end, so the
+                        // colour set before AppendText goes to the new text, not the user's selection.
                         if (aTempString.IndexOf(")UE: ") != -1 || aTempString.IndexOf(")GE: ") != -1 || aTempString.IndexOf(")AE: ") != -1 || aTempString.IndexOf(")DE: ") != -1 || aTempString.IndexOf(")DTE: ") != -1 || aTempString.IndexOf(")LE: ") != -1)
                         {
                             aRichTextBox.SelectionColor = System.Drawing.Color.Red;
@@ -706,6 +706,7 @@ namespace UtilLib
                     {
                         aTempInt = aRichTextBox1.SelectionStart;
                         aTempInt2 = aRichTextBox1.SelectionLength;
+                        aRichTextBox1.Select(aRichTextBox1.TextLength, 0);
 
                         if (aTempString.IndexOf(")UE: ") != -1 || aTempString.IndexOf(")GE: ") != -1 || aTempString.IndexOf(")AE: ") != -1 || aTempString.IndexOf(")DE: ") != -1 || aTempString.IndexOf(")DTE: ") != -1 || aTempString.IndexOf(")LE: ") != -1)
                         {
@@ -770,6 +771,7 @@ namespace UtilLib
                     {
                         aTempInt = aRichTextBox2.SelectionStart;
                         aTempInt2 = aRichTextBox2.SelectionLength;
+                        aRichTextBox2.Select(aRichTextBox2.TextLength, 0);
 
                         if (aTempString.IndexOf(")UE: ") != -1 || aTempString.IndexOf(")GE: ") != -1 || aTempString.IndexOf(")AE: ") != -1 || aTempString.IndexOf(")DE: ") != -1 || aTempString.IndexOf(")DTE: ") != -1 || aTempString.IndexOf(")LE: ") != -1)
                         {
@@ -868,8 +870,9 @@ namespace UtilLib
                     
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                LogException(ref e);
             }
             
        }
@@ -1156,8 +1159,8 @@ namespace UtilLib
         }
 
         /// <summary>
-        /// Busy-waits on the wall clock until 1000 ticks have passed. At 100 ns per tick that is
-        /// 0.1 ms, whatever aDelay holds. The thread stays fully busy for the whole wait.
+        /// Busy-waits on the wall clock until aDelay microseconds, 10 ticks of 100 ns each, have
+        /// passed. The thread stays fully busy for the whole wait.
         /// </summary>
         private static void uSecDelay(int aDelay)
         {
@@ -1170,7 +1173,7 @@ namespace UtilLib
             do
             {
 
-            }while(DateTime.Now.Ticks - time_start.Ticks < 1000);
+            }while(DateTime.Now.Ticks - time_start.Ticks < aDelay * 10L);
 
             sw.Stop();
         }

@@ -45,7 +45,7 @@ namespace UtilLib
             try
             {
                 /*-Dataset-------------------------------------------------------*/
-                if (dataGrid.DataSource.GetType() == typeof(DataSet))
+                if (dataGrid.DataSource is DataSet)
                 {
                     DataSet dataSet = (DataSet)dataGrid.DataSource;
 
@@ -108,7 +108,7 @@ namespace UtilLib
                         dataGrid.TableStyles.Add(gridStyle);
                     }
                 }
-                else if (dataGrid.DataSource.GetType() == typeof(DataTable))
+                else if (dataGrid.DataSource is DataTable)
                 {
                     gridStyle = new DataGridTableStyle();
 
@@ -483,6 +483,7 @@ namespace UtilLib
 
             error = p.StandardOutput.ReadToEnd();
             p.WaitForExit();
+            p.Close();
             // Success means the expected text appears anywhere in the captured output. The whole
             // output is also returned through error, so callers can parse it even though it is not
             // an error message.

@@ -221,9 +221,10 @@ namespace UtilLib
 
         /// <summary>
         /// The array is pinned by fixed so the native code can write into it. The size passed
-        /// matches its 1024 bytes, and only the length the native call returns is given back.
+        /// matches its 1024 bytes. The text it wrote, up to its terminating zero, is given back in
+        /// str, and the length the native call returns is the result.
         /// </summary>
-        public static unsafe int SnPrintf10(string str, string format, uint aParam1, uint aParam2, uint aParam3, uint aParam4, uint aParam5, uint aParam6, uint aParam7, uint aParam8, uint aParam9, uint aParam10)
+        public static unsafe int SnPrintf10(ref string str, string format, uint aParam1, uint aParam2, uint aParam3, uint aParam4, uint aParam5, uint aParam6, uint aParam7, uint aParam8, uint aParam9, uint aParam10)
         {
             int lLen = 0;
             byte[] lData = new byte[1024];
@@ -231,6 +232,7 @@ namespace UtilLib
             {
                 lLen = SbSnPrintf10(lDataP, 1024, @format, aParam1, aParam2, aParam3, aParam4, aParam5, aParam6, aParam7, aParam8, aParam9, aParam10);
             }
+            str = Encoding.Default.GetString(lData).TrimEnd('\0');
             return lLen;
         }
 
@@ -838,11 +840,12 @@ namespace UtilLib
             TextWriterLogMutex.WaitOne();    
             try
             {                
-                // Flush before Close makes sure buffered lines reach the file. The field is not
-                // cleared afterwards, so it still refers to the closed writer.
+                // Flush before Close makes sure buffered lines reach the file. The field is then
+                // cleared, so a later Close finds no writer and returns OK.
                 Util.mTextWriterEmbeddedHostLog.Flush();
                 Util.mTextWriterEmbeddedHostLog.Close();
                 Util.mTextWriterEmbeddedHostLog.Dispose();
+                Util.mTextWriterEmbeddedHostLog = null;
                 lRetErr = ERROR_CODE.OK;
             }
             catch (Exception e)
@@ -927,6 +930,7 @@ namespace UtilLib
                 // missing key, lands in the catch and shows a message box.
                 rk = rk.OpenSubKey("HARDWARE\\DESCRIPTION\\System\\CentralProcessor\\0");
                 strProcessorDesc = (string)rk.GetValue("ProcessorNameString");
+                rk.Close();
             }
             catch (Exception e)
             {
@@ -962,9 +966,9 @@ namespace UtilLib
         /// <summary>
         /// Reads the table as start/end pairs and lists every sector that any pair touches, so the
         /// table must hold an even number of entries and aSectorSize must be nonzero. With sector
-        /// size 0x1000 and the pair 0x0800..0x2100, the loop visits 0x0800, 0x1800 and 0x2800, so
-        /// 0x2100 is never tested on its own. Those visits give sectors 0 and 1, and the loop stops
-        /// once 0x2800 passes the end.
+        /// size 0x1000 and the pair 0x0800..0x2100, the loop visits 0x0800, then the sector starts
+        /// 0x1000 and 0x2000. Those visits give sectors 0, 1 and 2, and the loop stops once 0x3000
+        /// passes the end.
         /// </summary>
         public static void FindAllSectorNeedToErase(ref UInt32[] aAddressTable, UInt32 aSectorSize, ref ArrayList aList)
         {
@@ -985,7 +989,7 @@ namespace UtilLib
 
                 // An end address below its start adds nothing for that pair. A pair with equal
                 // start and end still adds one sector.
-                for (;aStartAddress <= aEndAddress;aStartAddress+=aSectorSize)
+                for (;aStartAddress <= aEndAddress;aStartAddress+=aSectorSize - aStartAddress % aSectorSize)
                 {
                     // Sector numbers come from integer division, so any address inside a sector
                     // maps to the same number.
