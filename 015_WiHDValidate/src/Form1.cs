@@ -1126,13 +1126,8 @@ namespace WiHDValidate
         // The worker stops only at the next step boundary. The defaults and power-off requests
         // below wait for it, so they never share the API with a running step; its completion is
         // posted to this thread, so the wait pumps messages.
-        mBackgroundWorker.CancelAsync();
         mAbortTest = true;
-        while (mBackgroundWorker.IsBusy)
-        {
-            System.Threading.Thread.Sleep(10);
-            Application.DoEvents();
-        }
+        Util.CancelBackgroundWorkerThread(ref mBackgroundWorker, true);
         // Without an instance no device was reached: there is nothing to restore.
         if (mApi == null)
         {
