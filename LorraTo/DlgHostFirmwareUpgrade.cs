@@ -19,7 +19,7 @@ namespace LorraTo
         bool mUsb;
         bool mUart = true;
         bool mQuietImage = false;
-        Atmel91SambaWithStage1BootLoader obj = null;
+        Atmel91SambaWithStage1BootLoader mHostProgrammer = null;
         int TotalNoOfIteration = 1;
         int PassCount = 0;
         int FailCount = 0;
@@ -58,8 +58,8 @@ namespace LorraTo
             {
                 Util.Save2Registry("HOST_FIRMWARE_UPGRADE_FILE_PATH", mUpgradeHostSoftwareFileName);
             }
-            obj = new Atmel91SambaWithStage1BootLoader(mUpgradeHostSoftwareFileName, mBackgroundWorker);
-            obj.mLog2File = mChecBoxLogProgress.Checked;
+            mHostProgrammer = new Atmel91SambaWithStage1BootLoader(mUpgradeHostSoftwareFileName, mBackgroundWorker);
+            mHostProgrammer.mLog2File = mChecBoxLogProgress.Checked;
             // Counts restart at zero on every click and are not accumulated across runs.
             PassCount = 0;
             mEditBoxPassCount.BackColor = Color.LightGray;
@@ -131,13 +131,14 @@ namespace LorraTo
 
         /// <summary>
         /// Runs on the worker thread. ProgressChanged does nothing, so the UI sees PassCount,
-        /// FailCount and obj's progress fields only through the 500 ms GUI timer polling them.
+        /// FailCount and mHostProgrammer's progress fields only through the 500 ms GUI timer
+        /// polling them.
         /// </summary>
         private void mBackgroundWorker_DoWork(object sender, DoWorkEventArgs e)
         {
             for (int i = 0; i < TotalNoOfIteration; i++)
             {
-                ProgrammingStatus = obj.Program(false);
+                ProgrammingStatus = mHostProgrammer.Program(false);
                 if (ProgrammingStatus == 0)
                 {
                     PassCount++;
@@ -158,8 +159,8 @@ namespace LorraTo
             String lString = "";
             // The GUI timer keeps copying these fields after the run ends, so these values are
             // what it shows from the next tick on.
-            obj.mProgressPercentage = 100;
-            obj.mProgressMessage = "";
+            mHostProgrammer.mProgressPercentage = 100;
+            mHostProgrammer.mProgressMessage = "";
             // ProgrammingStatus holds only the last iteration's result, so this message reflects
             // the final write, while the counts cover every iteration.
             if (ProgrammingStatus == 0)
@@ -226,16 +227,16 @@ namespace LorraTo
 
         private void mTimerUpdateGUI_Tick(object sender, EventArgs e)
         {
-            // The timer is enabled from construction and ticks before any upgrade has created obj,
-            // so the null check is required.
-            if (obj != null)
+            // The timer is enabled from construction and ticks before any upgrade has created
+            // mHostProgrammer, so the null check is required.
+            if (mHostProgrammer != null)
             {
-                mToolStripProgressBar.Value = obj.mProgressPercentage;
-                mToolStripStatusLabel.Text = obj.mProgressMessage;
+                mToolStripProgressBar.Value = mHostProgrammer.mProgressPercentage;
+                mToolStripStatusLabel.Text = mHostProgrammer.mProgressMessage;
                 mEditBoxFailCount.Text = FailCount.ToString();
                 mEditBoxPassCount.Text = PassCount.ToString();
-                mEditBoxFlashStatusBefore.Text = Util.GetHexaAsciiDWordString(obj.mFlashStatusRegister1);
-                mEditBoxFlashStatusAfter.Text = Util.GetHexaAsciiDWordString(obj.mFlashStatusRegister2);
+                mEditBoxFlashStatusBefore.Text = Util.GetHexaAsciiDWordString(mHostProgrammer.mFlashStatusRegister1);
+                mEditBoxFlashStatusAfter.Text = Util.GetHexaAsciiDWordString(mHostProgrammer.mFlashStatusRegister2);
             }
         }
 
