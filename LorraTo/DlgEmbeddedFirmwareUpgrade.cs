@@ -138,12 +138,12 @@ namespace LorraTo
 
         private void mBtnOpenFile_Click(object sender, EventArgs e)
         {
-            string aExcelFileName = "";
-            aExcelFileName =  Util.LoadFromRegistry("EMBEDDED_FIRMWARE_UPGRADE_FILE_PATH", aExcelFileName);
+            string aLastUsedPath = "";
+            aLastUsedPath =  Util.LoadFromRegistry("EMBEDDED_FIRMWARE_UPGRADE_FILE_PATH", aLastUsedPath);
 
             string aDirName = "";
             string aFileName = "";
-            Util.GetDirNameFileName(aExcelFileName, ref aDirName, ref aFileName);
+            Util.GetDirNameFileName(aLastUsedPath, ref aDirName, ref aFileName);
 
             string aFileNameTmp = Util.DoOpenFileDiallogAndGetFileName(aDirName, "bin file (*.bin)|*.bin|All  files (*.*)|*.*");
             // An empty name means the dialog was cancelled, and the current file is kept.
