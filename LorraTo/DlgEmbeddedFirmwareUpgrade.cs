@@ -351,7 +351,7 @@ namespace LorraTo
             // flash address. The last 4 bytes stay zero.
             Byte[] aCmdBuffer = new Byte[16];
             UInt32 aRetryCount = 10;
-            UInt32 aCmdType = 3;
+            UInt32 aCmdType = (UInt32)FLASH_OPERATION.OP_FLASH_ERASE;
 
 
             UInt32 aImageBlock1 = aImageBlock;
@@ -390,7 +390,7 @@ namespace LorraTo
             // flash address and data length.
             Byte[] aCmdBuffer = new Byte[256 + 16];
             UInt32 aRetryCount = 10;
-            UInt32 aCmdType = 1;
+            UInt32 aCmdType = (UInt32)FLASH_OPERATION.OP_FLASH_WRITE;
 
             UInt32 aImageBlock1 = aImageBlock;
 
