@@ -74,12 +74,12 @@ namespace UtilLib
                         System.Threading.Thread.Sleep(100);
 
                         // read the flash to preserve SPI flash configuration parameter section 0x8000 - 0x9FFF
-                        aResult = Util.mCyclops.mFtdi_B.SPI_ReadBlockOfMemoryFromFlash_Max64K(0x8000, (uint)0x9FFF, ref aDataFromFlash_0x8000_to_0x9FFF);
+                        aResult = Util.mCyclops.mFtdi_B.SPI_ReadBlockOfMemoryFromFlash_Max64K(0x8000, 0x9FFF, ref aDataFromFlash_0x8000_to_0x9FFF);
 
                         // read the flash to preserve 0xA000 - 0xBFFF
                         if (aResult == ERROR_CODE.OK)
                         {
-                            aResult = Util.mCyclops.mFtdi_B.SPI_ReadBlockOfMemoryFromFlash_Max64K(0xA000, (uint)0xBFFF, ref aDataFromFlash_0xA000_to_0xBFFF);
+                            aResult = Util.mCyclops.mFtdi_B.SPI_ReadBlockOfMemoryFromFlash_Max64K(0xA000, 0xBFFF, ref aDataFromFlash_0xA000_to_0xBFFF);
                         }
 
                         // The flash is erased only when both ranges were read, so that they can be
@@ -470,7 +470,7 @@ namespace UtilLib
                         // Progress is reported only on 1 KB boundaries. For example, the block at
                         // index 4 of a 0x1000 region gives 4*256*100/4096 = 25%. The largest
                         // product, 0xC0000*100, still fits in an int.
-                        if (((uint)(aAddress / (1024)) * 1024) == aAddress)
+                        if (((aAddress / (1024)) * 1024) == aAddress)
                         {
                             Util.mProgressMessage = "Address = " + Util.GetHexaAsciiString(aAddress);
                             Util.mProgressPercentage = (aIndex * aSizeInBytes) * 100 / aLength;
