@@ -418,14 +418,14 @@ namespace UtilLib
                     String aCommand = "";
                     aCommand = aCommand + "pgmapp ";
                     aCommand = aCommand + Util.GetHexaAsciiString(aAddress) + " ";
-                    String aTempResponse;
+                    String aHexByte;
                     foreach (Byte x in aBytes)
                     {
-                        aTempResponse = Util.GetHexaAsciiString(x);
+                        aHexByte = Util.GetHexaAsciiString(x);
                         // Each byte is sent as bare hex digits with the "0x" prefix removed, to
                         // form one continuous payload.
-                        aTempResponse = aTempResponse.Replace("0x", "");
-                        aCommand = aCommand + aTempResponse;
+                        aHexByte = aHexByte.Replace("0x", "");
+                        aCommand = aCommand + aHexByte;
                     }
 
                     {
@@ -448,17 +448,17 @@ namespace UtilLib
                     }
 
                     {
-                        String aTempResponse2 = "";
+                        String aTempResponse = "";
                         foreach (String aLine in aEventResponse)
                         {
-                            aTempResponse2 = aTempResponse2 + aLine;
+                            aTempResponse = aTempResponse + aLine;
                         }
-                        aTempResponse2 = aTempResponse2.Trim();
+                        aTempResponse = aTempResponse.Trim();
                         // An exact "OK<EOF>" is accepted, and so is any reply that contains "OK"
                         // somewhere.
-                        if (aTempResponse2 != "OK<EOF>")
+                        if (aTempResponse != "OK<EOF>")
                         {
-                            if (aTempResponse2.IndexOf("OK") == -1)
+                            if (aTempResponse.IndexOf("OK") == -1)
                             {
                                 aResult = ERROR_CODE.ERROR;
                                 break;
