@@ -1,7 +1,6 @@
 using System;
 using FTD2XX_NET;
 
-#region ORIGINAL
 namespace UtilLib
 {
     /// <summary>
@@ -21,4 +20,3 @@ namespace UtilLib
     public delegate void CyclopsDetectorEventHandler(object sender, CyclopsDetectorEventArgs e);   
 
 }
-#endregion
