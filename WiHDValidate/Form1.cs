@@ -452,10 +452,10 @@ namespace WiHDValidate
                     WiHD_Result_t aWiHDResult = new WiHD_Result_t();
                     char degreeChar = (char)(0xb0);
                     string unitStr = " " + degreeChar.ToString() + "Celsius";
-                    int intervalForTemperatureReadInMilliSeconds = 0;
+                    int temperatureSlot = 0;
                     try
                     {
-                        intervalForTemperatureReadInMilliSeconds = int.Parse(taskList[1]);
+                        temperatureSlot = int.Parse(taskList[1]);
                     }
                     catch (Exception)
                     {
@@ -510,7 +510,7 @@ namespace WiHDValidate
                                     // The first argument picks which slot the reading goes to, 1
                                     // or 2, for COMPARE_TEMPERATURE. Any other value shows the
                                     // reading but stores nothing.
-                                    switch (intervalForTemperatureReadInMilliSeconds)
+                                    switch (temperatureSlot)
                                     {
                                         case 1:
                                             {
