@@ -589,19 +589,19 @@ namespace WiHDValidate
                     SbWiHdTaskCallBackFunction TaskCompleteCallback = null;
                     WiHD_Result_t aWiHDResult = new WiHD_Result_t();
                     mApi.WiHD_PerformTask(WIHD_TASK_ID.GET_HOST_FIRMWARE_VERSION, null, mHostVersionNo, ref TaskCompleteCallback,ref aWiHDResult);
-                    string text = mHostVersionNo.VersionNo;
-                        if (text == "")
+                    string versionNo = mHostVersionNo.VersionNo;
+                        if (versionNo == "")
                         {
                             testString = "ERROR: Unable to read host version number";
                             FailCount ++;
                         }
-                        else if (text == mExpectedHostVersionNo)
+                        else if (versionNo == mExpectedHostVersionNo)
                         {
-                            testString = "OK, " + text;
+                            testString = "OK, " + versionNo;
                         }
                         else
                         {
-                            testString = "WARNING: Host version mismatch , expected = " + mExpectedHostVersionNo + ", found = " + text;
+                            testString = "WARNING: Host version mismatch , expected = " + mExpectedHostVersionNo + ", found = " + versionNo;
                         }
                     mBackgroundWorker.ReportProgress(progressPercent, "LINE_NO=" + lineNo + ", CMD=" + testCmd + ", RESULT=" + testString);
                     break;
@@ -612,19 +612,19 @@ namespace WiHDValidate
                     SbWiHdTaskCallBackFunction TaskCompleteCallback = null;
                     WiHD_Result_t aWiHDResult = new WiHD_Result_t();
                     mApi.WiHD_PerformTask(WIHD_TASK_ID.GET_EMBEDDED_FIRMWARE_VERSION, null, mEmbeddedVersionNo, ref TaskCompleteCallback, ref aWiHDResult);
-                    string text = mEmbeddedVersionNo.VersionNo;
-                        if (text == "")
+                    string versionNo = mEmbeddedVersionNo.VersionNo;
+                        if (versionNo == "")
                         {
                             testString = "ERROR: Unable to read embedded version number";
                             FailCount ++;
                         }
-                        else if (text == mExpectedEmbeddedVersionNo)
+                        else if (versionNo == mExpectedEmbeddedVersionNo)
                         {
-                            testString = "OK, " + text;
+                            testString = "OK, " + versionNo;
                         }
                         else
                         {
-                            testString = "WARNING: Embedded version mismatch , expected = " + mExpectedEmbeddedVersionNo + ", found = " + text;
+                            testString = "WARNING: Embedded version mismatch , expected = " + mExpectedEmbeddedVersionNo + ", found = " + versionNo;
                         }
                     mBackgroundWorker.ReportProgress(progressPercent, "LINE_NO=" + lineNo + ", CMD=" + testCmd + ", RESULT=" + testString);
                     break;
@@ -635,15 +635,15 @@ namespace WiHDValidate
                     SbWiHdTaskCallBackFunction TaskCompleteCallback = null;
                     WiHD_Result_t aWiHDResult = new WiHD_Result_t();
                     mApi.WiHD_PerformTask(WIHD_TASK_ID.GET_OWN_MAC_ADDRESS, null, mOwnMacAddress, ref TaskCompleteCallback, ref aWiHDResult);
-                    string text = mOwnMacAddress.MacAddress;
-                        if (text == "")
+                    string macAddress = mOwnMacAddress.MacAddress;
+                        if (macAddress == "")
                         {
                             testString = "Failed";
                             FailCount ++;
                         }
                         else
                         {
-                            testString = "MAC ADDRESS = " + text;
+                            testString = "MAC ADDRESS = " + macAddress;
                         }
                     mBackgroundWorker.ReportProgress(progressPercent, "LINE_NO=" + lineNo + ", CMD=" + testCmd + ", RESULT=" + testString);
                     break;
