@@ -500,7 +500,7 @@ namespace WiHDValidate
                             break;
                         }
                         mApi.WiHD_PerformTask(WIHD_TASK_ID.GET_TEMPERATURE, null, mTemperature, ref TaskCompleteCallback, ref aWiHDResult);
-                        if (aWiHDResult.TaskStatus == 0)
+                        if (aWiHDResult.TaskStatus == SB_TASK_STATUS.SB_TASK_DONE)
                         {
                             // -9999 is treated as "no reading available", not as a temperature.
                             if (mTemperature.Temperature != -9999)
@@ -571,7 +571,7 @@ namespace WiHDValidate
                     mPowerOn.PowerOnOff = WIHD_POWER_ON_OFF.WIHD_ON;
                     WiHD_Result_t aWiHDResult = new WiHD_Result_t();
                     mApi.WiHD_PerformTask(WIHD_TASK_ID.SET_POWER_ON_OFF, mPowerOn, mWiHdResult, ref TaskCompleteCallback, ref aWiHDResult);
-                    if (aWiHDResult.TaskStatus != 0)
+                    if (aWiHDResult.TaskStatus != SB_TASK_STATUS.SB_TASK_DONE)
                     {
                         testString = "ERROR:Power ON failed";
                         FailCount++;
@@ -666,7 +666,7 @@ namespace WiHDValidate
                     // This first report goes out while testString is still empty. The real status
                     // follows in the report after the task status is checked.
                     mBackgroundWorker.ReportProgress(progressPercent, "LINE_NO=" + lineNo + ", CMD=" + testCmd + ", RESULT=" + testString);
-                    if (aWiHDResult.TaskStatus == 0)
+                    if (aWiHDResult.TaskStatus == SB_TASK_STATUS.SB_TASK_DONE)
                     {
                         testString = "OK, Connect device command issued successfully";
                     }
@@ -725,7 +725,7 @@ namespace WiHDValidate
                         // says connected, so the status is read first.
                         mApi.WiHD_PerformTask(WIHD_TASK_ID.GET_MODULE_STATUS, null, mModuleStatus, ref TaskCompleteCallback, ref aWiHDResult);
                         mApi.WiHD_PerformTask(WIHD_TASK_ID.GET_SIGNAL_STRENGTH, null, mSignalStrength, ref TaskCompleteCallback, ref aWiHDResult);
-                        if (aWiHDResult.TaskStatus == 0)
+                        if (aWiHDResult.TaskStatus == SB_TASK_STATUS.SB_TASK_DONE)
                         {
                             // Zero or below, including the -1 set at start, counts as no reading.
                             // Only a positive value is checked against the range.
@@ -790,7 +790,7 @@ namespace WiHDValidate
                     SbWiHdTaskCallBackFunction TaskCompleteCallback = null;
                     mNvRamSetDefaultsEmbeddedObj.SetDefaults = true;
                     mApi.WiHD_PerformTask(WIHD_TASK_ID.SET_NVRAM_DEFAULTS_EMBEDDED, mNvRamSetDefaultsEmbeddedObj, mWiHdResult, ref TaskCompleteCallback, ref aWiHDResult);
-                    if (aWiHDResult.TaskStatus != 0)
+                    if (aWiHDResult.TaskStatus != SB_TASK_STATUS.SB_TASK_DONE)
                     {
                         testString = "ERROR:NVRAM_DEFAULTS_EMBEDDED failed";
                         FailCount++;
@@ -809,7 +809,7 @@ namespace WiHDValidate
                     SbWiHdTaskCallBackFunction TaskCompleteCallback = null;
                     mNvRamSetDefaultsHostObj.SetDefaults = true;
                     mApi.WiHD_PerformTask(WIHD_TASK_ID.SET_NVRAM_DEFAULTS_HOST, mNvRamSetDefaultsHostObj, mWiHdResult, ref TaskCompleteCallback, ref aWiHDResult);
-                    if (aWiHDResult.TaskStatus != 0)
+                    if (aWiHDResult.TaskStatus != SB_TASK_STATUS.SB_TASK_DONE)
                     {
                         testString = "ERROR:NVRAM_DEFAULTS_HOST failed";
                         FailCount++;
@@ -837,7 +837,7 @@ namespace WiHDValidate
                     }
                     mApi.WiHD_PerformTask(WIHD_TASK_ID.SET_DEVICE_DISCONNECT, mDeviceDisconnect, mWiHdResult, ref TaskCompleteCallback, ref aWiHDResult);
                     mBackgroundWorker.ReportProgress(progressPercent, "LINE_NO=" + lineNo + ", CMD=" + testCmd + ", RESULT=" + testString);
-                    if (aWiHDResult.TaskStatus == 0)
+                    if (aWiHDResult.TaskStatus == SB_TASK_STATUS.SB_TASK_DONE)
                     {
                         testString = "OK, Disconnect device command issued successfully";
                     }
@@ -856,7 +856,7 @@ namespace WiHDValidate
                     mPowerOn.PowerOnOff = WIHD_POWER_ON_OFF.WIHD_OFF;
                     WiHD_Result_t aWiHDResult = new WiHD_Result_t();
                     mApi.WiHD_PerformTask(WIHD_TASK_ID.SET_POWER_ON_OFF, mPowerOn, mWiHdResult, ref TaskCompleteCallback, ref aWiHDResult);
-                    if (aWiHDResult.TaskStatus != 0)
+                    if (aWiHDResult.TaskStatus != SB_TASK_STATUS.SB_TASK_DONE)
                     {
                         testString = "ERROR:Power OFF failed";
                         FailCount++;
@@ -875,7 +875,7 @@ namespace WiHDValidate
                     mRefresh.Refresh = true;
                     WiHD_Result_t aWiHDResult = new WiHD_Result_t();
                     mApi.WiHD_PerformTask(WIHD_TASK_ID.SET_WVAN_REFRESH, mRefresh, mWiHdResult, ref TaskCompleteCallback, ref aWiHDResult);
-                    if (aWiHDResult.TaskStatus != 0)
+                    if (aWiHDResult.TaskStatus != SB_TASK_STATUS.SB_TASK_DONE)
                     {
                         testString = "Failed";
                         FailCount++;
@@ -925,7 +925,7 @@ namespace WiHDValidate
                     for (int i = 0; i < retryCount; i++)
                     {
                         mApi.WiHD_PerformTask(WIHD_TASK_ID.GET_AVAIL_DEVICE, mAvailDevice, mWiHdResult, ref TaskCompleteCallback, ref aWiHDResult);
-                        if (aWiHDResult.TaskStatus == 0)
+                        if (aWiHDResult.TaskStatus == SB_TASK_STATUS.SB_TASK_DONE)
                         {
                             testString = mAvailDevice.MacAddress;
                             if (testString.IndexOf("NO DEV") != -1 || testString.IndexOf(")") == -1)
