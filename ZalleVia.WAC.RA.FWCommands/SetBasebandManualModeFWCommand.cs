@@ -36,10 +36,10 @@ namespace ZalleVia.WAC.RA.FWCommands
         public override ZalleviaFWCommand Execute()
         {
             // When ManualMode is unset, On is sent. The number sent is the enum's integer value.
-            int offValue = (int)(ManualMode ?? OnOff.On);
+            int manualModeValue = (int)(ManualMode ?? OnOff.On);
             string cmd = _command;
 
-            base.Execute(cmd.Replace("@value", offValue.ToString()));
+            base.Execute(cmd.Replace("@value", manualModeValue.ToString()));
             return this;
         }
     }
