@@ -37,9 +37,8 @@ namespace ZalleVia.WAC.RA.FWCommands
         {
             // When ManualMode is unset, On is sent. The number sent is the enum's integer value.
             int manualModeValue = (int)(ManualMode ?? OnOff.On);
-            string cmd = _command;
 
-            base.Execute(cmd.Replace("@value", manualModeValue.ToString()));
+            base.Execute(_command.Replace("@value", manualModeValue.ToString()));
             return this;
         }
     }

@@ -40,9 +40,7 @@ namespace ZalleVia.WAC.RA.FWCommands
 
         public override ZalleviaFWCommand Execute()
         {
-            string command = _command;
-            
-            Execute(command);
+            Execute(_command);
             return this;
         }
     }
