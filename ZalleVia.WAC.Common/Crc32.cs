@@ -47,7 +47,7 @@ namespace ZalleVia.WAC.Common
 				{
 					if ((temp & 1) == 1)
 					{
-						temp = (uint) ((temp >> 1) ^ poly);
+						temp = (temp >> 1) ^ poly;
 					}
 					else
 					{
