@@ -99,7 +99,7 @@ namespace ZalleVia.WAC.BL.UpgradeManager
                     buffer = new byte[size];
                     var fileLength = inputFileStream.Length;
                     inputFileStream.Position = UpdatePackageStartIndex + offset;
-                    inputFileStream.Read(buffer, 0, (int) size);
+                    inputFileStream.Read(buffer, 0, size);
                 }
                 finally
                 {
