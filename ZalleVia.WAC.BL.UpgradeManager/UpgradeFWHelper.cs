@@ -66,20 +66,20 @@ namespace ZalleVia.WAC.BL.UpgradeManager
 		private void XFerBuffer(ref byte[] buffer, int currentFlashOffset)
 		{
 			// Example: a 0x3A600 byte region gives 934 full 256 byte chunks and no remainder.
-			int fullQWords = buffer.Length / _xferMaxSize;
-			int leftOverQWords = buffer.Length % _xferMaxSize;
+			int fullChunks = buffer.Length / _xferMaxSize;
+			int leftOverBytes = buffer.Length % _xferMaxSize;
 			int currentOffsetFileStream = 0;
 			int iXfer;
-			for (iXfer = 0; iXfer < fullQWords; iXfer++)
+			for (iXfer = 0; iXfer < fullChunks; iXfer++)
 			{
 				GetFlashCommand().Execute(ref buffer, currentFlashOffset, currentOffsetFileStream, _xferMaxSize);
 				FireBytesTranfered(_xferMaxSize);
 				currentOffsetFileStream += _xferMaxSize;
 			}
-			if (leftOverQWords != 0)
+			if (leftOverBytes != 0)
 			{
-				GetFlashCommand().Execute(ref buffer, currentFlashOffset, currentOffsetFileStream, leftOverQWords);
-				FireBytesTranfered(leftOverQWords);
+				GetFlashCommand().Execute(ref buffer, currentFlashOffset, currentOffsetFileStream, leftOverBytes);
+				FireBytesTranfered(leftOverBytes);
 			}
 		}
 
