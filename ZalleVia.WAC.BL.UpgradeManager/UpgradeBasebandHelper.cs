@@ -20,13 +20,13 @@ namespace ZalleVia.WAC.BL.UpgradeManager
         {
             get
             {
-                var size = 0;
-                foreach (var s in _sizes)
+                var totalBytes = 0;
+                foreach (var size in _sizes)
                 {
-                    size += s;
+                    totalBytes += size;
                 }
 
-                return size;
+                return totalBytes;
             }
         }
 
