@@ -29,7 +29,7 @@ namespace ZalleVia.WAC.BL.UpgradeManager
 			ReportUpdateStatus.Fire(status);
 		}
 		public event Action<int> BytesTransfered;
-		protected void FireHostBytesTransfered(int bytesTransfered)
+		protected void FireBytesTransfered(int bytesTransfered)
 		{
 			BytesTransfered.Fire(bytesTransfered);
 		}
@@ -49,12 +49,12 @@ namespace ZalleVia.WAC.BL.UpgradeManager
 		{
 			// Runs for every chunk; _currentTotalBytesToXFer must be set and nonzero first or the
 			// division throws.
-			UpgradeFWHelper.BytesTransfered += HostBytesTransfered =>
+			UpgradeFWHelper.BytesTransfered += bytesTransfered =>
 			                                   	{
-			                                   		FireHostBytesTransfered(HostBytesTransfered);
+			                                   		FireBytesTransfered(bytesTransfered);
 			                                   		// Example: 119,680 of 239,360 bytes gives 50
 			                                   		// percent.
-			                                   		FirePercentTransfered(HostBytesTransfered * 100 / _currentTotalBytesToXFer);
+			                                   		FirePercentTransfered(bytesTransfered * 100 / _currentTotalBytesToXFer);
 			                                   	};
 		}
 
