@@ -8,10 +8,10 @@ namespace ZalleVia.WAC.BL.WACCommands
 
         public override GetBasebandVersionCommand Execute()
         {
-            var getDeviceTypeFWCommand = new GetBasebandVersionFWCommand();
-            getDeviceTypeFWCommand.Execute();
+            var getBasebandVersionFWCommand = new GetBasebandVersionFWCommand();
+            getBasebandVersionFWCommand.Execute();
 
-            FWVersion = getDeviceTypeFWCommand.FWVersion;
+            FWVersion = getBasebandVersionFWCommand.FWVersion;
 
             return this;
         }
