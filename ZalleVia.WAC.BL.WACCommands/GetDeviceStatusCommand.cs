@@ -46,7 +46,7 @@ namespace ZalleVia.WAC.BL.WACCommands
 
                 // CheckedStatus bits: 1 connection, 2 baseband, 4 association, 8 link quality.
                 // They are set even when the query itself was cancelled.
-                CheckedStatus = (CheckedStatus | 4);
+                CheckedStatus = (CheckedStatus | (int)StatusType.SinkAssociated);
             }
             if (StatusType.ALL ==StatusTypes &&
             	GetDeviceStatusCommand.bDisplaySwitch == true )
@@ -60,7 +60,7 @@ namespace ZalleVia.WAC.BL.WACCommands
                                             new GetBasebandOnOffFWCommand
                                                 ().Execute()).PowerOnOff).Process
                     (Policy.CancelOnException);
-                CheckedStatus = (CheckedStatus | 2);
+                CheckedStatus = (CheckedStatus | (int)StatusType.BasebandOnOff);
             }
             if (StatusType.ALL ==StatusTypes &&
             	GetDeviceStatusCommand.bDisplaySwitch == true )
@@ -75,7 +75,7 @@ namespace ZalleVia.WAC.BL.WACCommands
                                                  ().Execute()).IsConnected).
                     Process(Policy.CancelOnException);
 
-                CheckedStatus = (CheckedStatus | 1);
+                CheckedStatus = (CheckedStatus | (int)StatusType.ConnectionStatus);
             }
             if (StatusType.ALL ==StatusTypes &&
             	GetDeviceStatusCommand.bDisplaySwitch == true )
@@ -107,7 +107,7 @@ namespace ZalleVia.WAC.BL.WACCommands
                                  VideoLinkQuality = signalStrength;
                          }).Process(Policy.CancelOnException);
 
-                CheckedStatus = (CheckedStatus | 8);
+                CheckedStatus = (CheckedStatus | (int)StatusType.VideoLinkQuality);
             }
 
             return this;
