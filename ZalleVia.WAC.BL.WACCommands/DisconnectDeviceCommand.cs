@@ -25,8 +25,7 @@ namespace ZalleVia.WAC.BL.WACCommands
                     };
                     command.Execute();
 
-                    return (command.VideoConnected.GetValueOrDefault() == false
-                        && command.VideoConnected.HasValue);
+                    return command.VideoConnected == false;
                 },
                 20000, 2);
         }

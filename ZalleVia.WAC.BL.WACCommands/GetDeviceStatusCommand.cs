@@ -94,12 +94,8 @@ namespace ZalleVia.WAC.BL.WACCommands
                                                   Execute()).VideoLinkQuality;
                              // Any reading of 20 or less while connected is reported as 20. For
                              // example, a reading of 7 becomes 20, while 35 stays 35.
-                             if (VideoConnected.HasValue &&
-                                 VideoConnected.GetValueOrDefault() &&
-                                 VideoConnected.HasValue &&
-                                 signalStrength.HasValue &&
-                                 signalStrength.GetValueOrDefault() <= 20 &&
-                                 signalStrength.HasValue)
+                             if (VideoConnected == true &&
+                                 signalStrength <= 20)
                              {
                                  VideoLinkQuality = 20;
                              }
