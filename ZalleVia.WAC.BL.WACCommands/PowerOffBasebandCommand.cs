@@ -7,7 +7,7 @@ namespace ZalleVia.WAC.BL.WACCommands
     public class PowerOffBasebandCommand : OperationalCommand<PowerOffBasebandCommand>
     {
         /// <summary>
-        /// Writing "1" to PowerOffBaseband turns the baseband off.
+        /// Writing "1" to PowerState turns the baseband off.
         /// </summary>
         protected override void OnExecute()
         {
@@ -30,7 +30,7 @@ namespace ZalleVia.WAC.BL.WACCommands
 
         protected override void UpdateStateOnFailure(Exception ex)
         {
-            // A failure leaves the real power state unknown, so the state is Unknown rather than
+            // A failure leaves the real power state unknown, so the state is InTransition rather than
             // On.
             WacStateMachine.Instance.BasebandState = BasebandStates.InTransition;
         }

@@ -9,7 +9,7 @@ namespace ZalleVia.WAC.BL.WACCommands
     public class PowerOnBasebandCommand : OperationalCommand<PowerOnBasebandCommand>
     {
         /// <summary>
-        /// Writing "0" to PowerOffBaseband turns the baseband on.
+        /// Writing "0" to PowerState turns the baseband on.
         /// </summary>
         protected override void OnExecute()
         {

@@ -8,7 +8,7 @@ namespace ZalleVia.WAC.BL.WACCommands
     public class ProgramFlashCommand : OperationalCommand<ProgramFlashCommand>
     {
         /// <summary>
-        /// Chosen once in the constructor: Bb selects the baseband flash command, every other type
+        /// Chosen once in the constructor: Baseband selects the baseband flash command, every other type
         /// the Amtel one.
         /// </summary>
         private readonly ProgramFlashFWCommand _flashCommand;

@@ -11,7 +11,7 @@ namespace ZalleVia.WAC.BL.WACCommands
     {
         protected override void OnExecute()
         {
-            // Activate must come before deactivate so the chip is held in reset and then released
+            // Set must come before Release so the chip is held in reset and then released
             // to restart.
             new SetBasebandResetPinFWCommand { ResetPin = ResetPin.Set}.Execute();
             new SetBasebandResetPinFWCommand { ResetPin = ResetPin.Release }.Execute();

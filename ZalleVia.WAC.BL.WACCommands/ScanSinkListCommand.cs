@@ -72,7 +72,7 @@ namespace ZalleVia.WAC.BL.WACCommands
         #region IWACDeviceCommand Members
 
         /// <summary>
-        /// Scanning is allowed only from ConnectionReady; any other state throws.
+        /// Scanning is allowed only from Disconnected; any other state throws.
         /// </summary>
         protected override void CheckStateBeforeExecution()
         {

@@ -5,7 +5,7 @@ using ZalleVia.WAC.RA.FWCommands;
 namespace ZalleVia.WAC.BL.WACCommands
 {
     /// <summary>
-    /// Resets WVAN settings; like connect, it is only accepted while the WAC state is Failed.
+    /// Resets WVAN settings; like connect, it is only accepted while the WAC state is Disconnected.
     /// </summary>
     internal class SetWvanDefaultsCommand : OperationalCommand<SetWvanDefaultsCommand>
     {

@@ -64,7 +64,7 @@ namespace ZalleVia.WAC.BL.WACCommands
         }
 
         /// <summary>
-        /// In Manual operational mode the state checks and state updates are skipped, but OnExecute
+        /// In FWUpgrade operational mode the state checks and state updates are skipped, but OnExecute
         /// still runs and failures still go through UpdateStateOnFailure.
         /// </summary>
         private void ExecuteCommand()
