@@ -8,7 +8,6 @@ using ZalleVia.WAC.BL.WACCommands;
 using ZalleVia.WAC.Common;
 using ZalleVia.WAC.PL.Common;
 using ZalleVia.WAC.PL.RoutedCommands.Properties;
-using System.Windows;
 
 namespace ZalleVia.WAC.PL.RoutedCommands
 {
