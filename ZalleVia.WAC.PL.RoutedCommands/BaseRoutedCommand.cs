@@ -90,7 +90,7 @@ namespace ZalleVia.WAC.PL.RoutedCommands
         {
             // Logged before the busy check, so a refused attempt still leaves a BEGIN line with no
             // matching END.
-            LogHelpers.LogVerbose(((string.Format("******BEGIN EXECUTING {0} ***********", GetType().Name))));
+            LogHelpers.LogVerbose(string.Format("******BEGIN EXECUTING {0} ***********", GetType().Name));
 
             // The flag is static, so one command running blocks every other command derived from
             // this class, not only another instance of the same one.
@@ -122,7 +122,7 @@ namespace ZalleVia.WAC.PL.RoutedCommands
             CommandManager.InvalidateRequerySuggested();
 
 
-            LogHelpers.LogVerbose(((string.Format("******END EXECUTING {0} ***********", GetType().Name))));
+            LogHelpers.LogVerbose(string.Format("******END EXECUTING {0} ***********", GetType().Name));
         }
 
         /// <summary>
