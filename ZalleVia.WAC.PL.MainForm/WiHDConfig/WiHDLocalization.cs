@@ -154,10 +154,10 @@ namespace WiHDConfig
             {
 
                 Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software\\\\Zallevia\\\\WiHDController");
-                Object o = key.GetValue("LangCode");
+                Object langCode = key.GetValue("LangCode");
 
                 //fall back to the per-user record if there is no machine record
-                if (o == null)
+                if (langCode == null)
                 {
 
                     key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software\\\\Zallevia\\\\WiHDController\\\\" + Environment.UserName);
@@ -166,7 +166,7 @@ namespace WiHDConfig
                 }
                 else
                 {
-                    lang = new CultureInfo(int.Parse(o.ToString()));
+                    lang = new CultureInfo(int.Parse(langCode.ToString()));
                 }
             }
             catch (Exception exp)
