@@ -79,7 +79,7 @@ namespace ZalleVia.WAC.BL.Observer
 							LogHelpers.LogError(e);
 						}
 					}
-					Thread.Sleep(Convert.ToInt32(_minTimeSpan));
+					Thread.Sleep(_minTimeSpan);
 				}
                 LogHelpers.LogVerbose("POLLING STOPPED");
 			});
