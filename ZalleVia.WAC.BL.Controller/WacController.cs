@@ -236,7 +236,7 @@ namespace ZalleVia.WAC.BL.Controller
                 WacStateMachine.Instance.WiHDOnSubState = WiHDOnSubStates.Associated;
             }
 
-            // The cache receives null whenever the auto-discovery branch was taken.
+            // The cache receives null whenever the not-associated branch was taken.
             WacCache.Instance.DeviceStatus.AssociatedDevice = macAddress;
 
             // The sink the adapter is associated with is marked in the sink list.
