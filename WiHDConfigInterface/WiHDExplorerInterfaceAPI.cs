@@ -498,7 +498,7 @@ namespace WiHDConfigInterface
 
         /// <summary>
         /// aTimeOut is overwritten with 240, so every caller waits 240 polls of 50 ms, about 12 s,
-        /// whatever it passes. On timeout it returns (ERROR_CODE)(-1000) and aResult becomes
+        /// whatever it passes. On timeout it returns ERROR_CODE.ERROR (-1000) and aResult becomes
         /// "ERROR_TIMEOUT". The reply is matched only by timing: it is the first non-log batch the
         /// reader delivers after the flag is cleared.
         /// </summary>
@@ -533,7 +533,7 @@ namespace WiHDConfigInterface
             if (is_RECEIVED_TIMEOUT == false)
             {
                 aResult = "ERROR_TIMEOUT";
-                r = (ERROR_CODE)(-1000);
+                r = ERROR_CODE.ERROR;
             }
             else
             {
