@@ -288,7 +288,7 @@ namespace WiHDConfigInterface
                 {
                     if ((p.mCommPortDescription.EndsWith(" SB92xx Host Serial")) || (p.mCommPortDescription == "SB92xx Host Serial"))
                     {
-                        Util.mHostCommPort = (SerialPortDetails)p;
+                        Util.mHostCommPort = p;
                         aBusName = p.mCommPortName;
                         break;
                     }
@@ -348,7 +348,7 @@ namespace WiHDConfigInterface
                     if (p.mCommPortDescription.IndexOf("SB92xx Host Serial") != -1 ||
                         p.mCommPortDescription.IndexOf("SB92xx Hostserial") != -1)
                     {
-                        Util.mHostCommPort = (SerialPortDetails)p;
+                        Util.mHostCommPort = p;
                         Util.mHostCommPortInText = p.mCommPortName;
 
                         try
@@ -1116,8 +1116,8 @@ namespace WiHDConfigInterface
         /// </summary>
         private void FilterResposne(ref string aData)
         {
-            aData = aData.TrimStart((char[])null);
-            aData = aData.TrimEnd((char[])null);
+            aData = aData.TrimStart(null);
+            aData = aData.TrimEnd(null);
             aData = aData.Trim();
             aData = aData.Replace("</ERSP>\n", "");
             aData = aData.Replace("<EOF>\n", "");
@@ -3443,8 +3443,8 @@ namespace WiHDConfigInterface
                             // in this batch is stamped with the same time.
                             f_str = f_str.Replace("<LOG>", "<HT_LOG>");
                             f_str = f_str.Replace("</LOG>", "</HT_LOG>");
-                            f_str = f_str.TrimEnd((char[])null);
-                            f_str = f_str.TrimStart((char[])null);
+                            f_str = f_str.TrimEnd(null);
+                            f_str = f_str.TrimStart(null);
                             Util.RemoveExtaWhiteSpaces(ref f_str);
                             string TimeAndDateText = Util.GetDateTimeInString(true);
                             f_str = f_str.Replace("<HT_LOG>", "<HT_LOG>" + TimeAndDateText + "> ");
@@ -3492,7 +3492,7 @@ namespace WiHDConfigInterface
                                                     {
                                                         a1 = s1.Replace("<ERSP>", "");
                                                         a1 = a1.Replace("</ERSP><EOF>", "");
-                                                        a1 = a1.TrimEnd((char[])null);
+                                                        a1 = a1.TrimEnd(null);
                                                         mSbEmb.AppendLine(a1);
                                                     }
                                                     else
