@@ -2865,18 +2865,18 @@ namespace WiHDConfigInterface
         public SB_STATUS WiHD_PerformTask(WIHD_TASK_ID aId, object aInputObject, object aOutputObject, ref SbWiHdTaskCallBackFunction aTaskCallback, ref WiHD_Result_t result)
         {
             SB_STATUS r = SB_STATUS.OK;
-            TaskObject obj = new TaskObject();
-            obj.mId = aId;
-            obj.mInputObject = aInputObject;
-            obj.mOutputObject = aOutputObject;
-            obj.mTaskCallback = aTaskCallback;
+            TaskObject task = new TaskObject();
+            task.mId = aId;
+            task.mInputObject = aInputObject;
+            task.mOutputObject = aOutputObject;
+            task.mTaskCallback = aTaskCallback;
             if (aTaskCallback == null)
             {
-                ExecuteTaskBlocking(obj, ref result);
+                ExecuteTaskBlocking(task, ref result);
             }
             else
             {
-                mTaskList.Enqueue(obj);
+                mTaskList.Enqueue(task);
             }
             return r;
         }
@@ -2894,35 +2894,35 @@ namespace WiHDConfigInterface
         /// </summary>
         public string ConnectToDevice(string aWVAN_ID, string aDeviceName, int aDeviceIndex)
         {
-            string a = "";
-            SendCommandGetResponse("bbcmd \"switch_wvan " + aWVAN_ID + "\"", 3000, ref a);
+            string response = "";
+            SendCommandGetResponse("bbcmd \"switch_wvan " + aWVAN_ID + "\"", 3000, ref response);
             Thread.Sleep(300);
-            SendCommandGetResponse("dev_table_dump 0", 3000, ref a);
+            SendCommandGetResponse("dev_table_dump 0", 3000, ref response);
             Thread.Sleep(1000);
-            SendCommandGetResponse("dev_table_dump 1", 3000, ref a);
+            SendCommandGetResponse("dev_table_dump 1", 3000, ref response);
             Thread.Sleep(1000);
-            SendCommandGetResponse("dev_table_dump 2", 3000, ref a);
+            SendCommandGetResponse("dev_table_dump 2", 3000, ref response);
             Thread.Sleep(1000);
-            SendCommandGetResponse("dev_table_dump 3", 3000, ref a);
+            SendCommandGetResponse("dev_table_dump 3", 3000, ref response);
             Thread.Sleep(1000);
-            SendCommandGetResponse("connect_device " + aDeviceIndex.ToString(), 3000, ref a);
-            if (a != "ERROR_TIMEOUT")
+            SendCommandGetResponse("connect_device " + aDeviceIndex.ToString(), 3000, ref response);
+            if (response != "ERROR_TIMEOUT")
             {
-                FilterResposne(ref a);
+                FilterResposne(ref response);
             }
-            return a;
+            return response;
         }
 
         public string DisconnectFromDevice(string aWVAN_ID, string aDeviceName, int aDeviceIndex)
         {
-            string a = "";
-            SendCommandGetResponse("disconnect_device " + aDeviceIndex.ToString(), 3000, ref a);
-            if (a != "ERROR_TIMEOUT")
+            string response = "";
+            SendCommandGetResponse("disconnect_device " + aDeviceIndex.ToString(), 3000, ref response);
+            if (response != "ERROR_TIMEOUT")
             {
-                FilterResposne(ref a);
+                FilterResposne(ref response);
             }
 
-            return a;
+            return response;
         }
 
         /// <summary>
@@ -2935,8 +2935,8 @@ namespace WiHDConfigInterface
             Util.Log2File(mLogFileName, "Finding WiHD Device for VID=236A (ZalleVia)", mLog2File);
             bool r = false;
             System.Diagnostics.Process P = new System.Diagnostics.Process();
-            int a = Util.getOSArchitecture();
-            if (a == 32)
+            int architecture = Util.getOSArchitecture();
+            if (architecture == 32)
             {
                 P.StartInfo.FileName = "devconx86.exe";
             }
@@ -2974,8 +2974,8 @@ namespace WiHDConfigInterface
             Util.Log2File(mLogFileName, "Finding WiHD Device for VID=03EB (Atmel)", mLog2File);
             bool r = false;
             System.Diagnostics.Process P = new System.Diagnostics.Process();
-            int a = Util.getOSArchitecture();
-            if (a == 32)
+            int architecture = Util.getOSArchitecture();
+            if (architecture == 32)
             {
                 P.StartInfo.FileName = "devconx86.exe";
             }
@@ -3013,8 +3013,8 @@ namespace WiHDConfigInterface
             Util.Log2File(mLogFileName, "Disabling device VID=236A (ZalleVia)", mLog2File);
             bool r = false;
             System.Diagnostics.Process P = new System.Diagnostics.Process();
-            int a = Util.getOSArchitecture();
-            if (a == 32)
+            int architecture = Util.getOSArchitecture();
+            if (architecture == 32)
             {
                 P.StartInfo.FileName = "devconx86.exe";
             }
@@ -3051,8 +3051,8 @@ namespace WiHDConfigInterface
             Util.Log2File(mLogFileName, "Disabling device VID=03EB (Atmel)", mLog2File);
             bool r = false;
             System.Diagnostics.Process P = new System.Diagnostics.Process();
-            int a = Util.getOSArchitecture();
-            if (a == 32)
+            int architecture = Util.getOSArchitecture();
+            if (architecture == 32)
             {
                 P.StartInfo.FileName = "devconx86.exe";
             }
@@ -3092,8 +3092,8 @@ namespace WiHDConfigInterface
             Util.Log2File(mLogFileName, "Enabling device VID=236A (ZalleVia)", mLog2File);
             bool r = false;
             System.Diagnostics.Process P = new System.Diagnostics.Process();
-            int a = Util.getOSArchitecture();
-            if (a == 32)
+            int architecture = Util.getOSArchitecture();
+            if (architecture == 32)
             {
                 P.StartInfo.FileName = "devconx86.exe";
             }
@@ -3128,8 +3128,8 @@ namespace WiHDConfigInterface
             Util.Log2File(mLogFileName, "Enabling device VID=03EB (Atmel)", mLog2File);
             bool r = false;
             System.Diagnostics.Process P = new System.Diagnostics.Process();
-            int a = Util.getOSArchitecture();
-            if (a == 32)
+            int architecture = Util.getOSArchitecture();
+            if (architecture == 32)
             {
                 P.StartInfo.FileName = "devconx86.exe";
             }
