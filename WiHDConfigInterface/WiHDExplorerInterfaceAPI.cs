@@ -516,13 +516,13 @@ namespace WiHDConfigInterface
             {
                 mCommandToBeSendToHost.Add(aCommand);
             }
-            bool is_RECEIVED_TIMEOUT = false;
+            bool isResponseReceived = false;
             mCommandResponseReceived = false;
             for (; aTimeOut != 0; aTimeOut--)
             {
                 if (mCommandResponseReceived == true)
                 {
-                    is_RECEIVED_TIMEOUT = true;
+                    isResponseReceived = true;
                     break;
                 }
                 Thread.Sleep(50);
@@ -530,7 +530,7 @@ namespace WiHDConfigInterface
                 // reader. Pumping messages here lets it run when that is this UI thread.
                 Application.DoEvents();
             }
-            if (is_RECEIVED_TIMEOUT == false)
+            if (isResponseReceived == false)
             {
                 aResult = "ERROR_TIMEOUT";
                 r = ERROR_CODE.ERROR;
