@@ -1805,7 +1805,6 @@ namespace WiHDConfigInterface
                                         mNetworkInfoListObj.mNetworkList[count] = new WiHD_NetworkInfo_t();
                                         foreach (string s1 in aSplittedStrings)
                                         {
-                                            string s3 = s1;
                                             string s2 = s1;
                                             switch (ii)
                                             {
@@ -2359,16 +2358,12 @@ namespace WiHDConfigInterface
                                 result.TaskStatus = SB_TASK_STATUS.SB_TASK_DONE;
                                 mPowerOnOffObj.PowerOnOff = WIHD_POWER_ON_OFF.WIHD_OFF;
                                 mbbstatus.BBStatus = false;
-
-                                object userobject = mbbstatus;
                             }
                             else
                             {
                                 result.TaskStatus = SB_TASK_STATUS.SB_TASK_DONE;
                                 mPowerOnOffObj.PowerOnOff = WIHD_POWER_ON_OFF.WIHD_ON;
                                 mbbstatus.BBStatus = true;
-                                object userobject = mbbstatus;
-
                             }
 
                         }
