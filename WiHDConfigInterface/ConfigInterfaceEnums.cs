@@ -23,7 +23,7 @@ namespace WiHDConfigInterface
     }
 
     /// <summary>
-    /// Status of a task in WiHD_Result_t. SB_TASK_DONE is 0: callers test TaskStatus == 0.
+    /// Status of a task in WiHD_Result_t.
     /// </summary>
     public enum SB_TASK_STATUS
     {
