@@ -495,7 +495,7 @@ namespace UtilLib
 
             foreach (byte bTmp in aBuffer)
             {
-                arrNotCheckSummed.Add((byte)bTmp);
+                arrNotCheckSummed.Add(bTmp);
             }
 
             // Both header fields are fixed at 5 and go into the checksum like every other byte
@@ -565,10 +565,10 @@ namespace UtilLib
                 // 0x1234 is sent as 0x12 then 0x34.
                 byte bTmp2 = 0;
                 bTmp2 = (byte)((iTmpChkSum >> 8) & 0xFF);
-                aResultList.Add((byte)bTmp2);
+                aResultList.Add(bTmp2);
 
                 bTmp2 = (byte)((iTmpChkSum) & 0xFF);
-                aResultList.Add((byte)bTmp2);
+                aResultList.Add(bTmp2);
             }
 
         }
@@ -971,7 +971,7 @@ namespace UtilLib
 
             foreach (byte bTmp in aBuffer)
             {
-                arrNotCheckSummed.Add((byte)bTmp);
+                arrNotCheckSummed.Add(bTmp);
             }
 
             uint iLenghOfPacketHeader = 5;
@@ -1033,10 +1033,10 @@ namespace UtilLib
                 UInt16 iTmpChkSum = (UInt16)(0x0000FFFF & iChkSum);
                 byte bTmp2 = 0;
                 bTmp2 = (byte)((iTmpChkSum >> 8) & 0xFF);
-                aResultList.Add((byte)bTmp2);
+                aResultList.Add(bTmp2);
 
                 bTmp2 = (byte)((iTmpChkSum) & 0xFF);
-                aResultList.Add((byte)bTmp2);
+                aResultList.Add(bTmp2);
             }
         }
     }

@@ -82,7 +82,7 @@ namespace UtilLib
 				else if (aMax <= 0xffff)
 					aTextBox.Text = Util.GetHexaAsciiWordString((ushort) aData);
 				else
-					aTextBox.Text = Util.GetHexaAsciiDWordString((uint) aData);
+					aTextBox.Text = Util.GetHexaAsciiDWordString(aData);
 				return mERROR_CODE;
 			}
 			else if ((string) aTextBox.Tag == "10")		// Decimal

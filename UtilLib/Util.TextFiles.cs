@@ -95,7 +95,7 @@ namespace UtilLib
                             lAddrDL = (UInt16)(lBufId & 0xFFFF);
 
                             lStr3 = String.Format(":{0:x02}{1:x04}00",
-                                 (byte)lCurrentSize, (UInt16)lAddrDL);
+                                 (byte)lCurrentSize, lAddrDL);
 
                             // The checksum starts with the byte count, the two address bytes, and
                             // record type 00 (which adds nothing). The data bytes are added in the
@@ -106,10 +106,10 @@ namespace UtilLib
                             lStr1 = "";
                             for (n = 0; n < lCurrentSize; n++)
                             {
-                                lByte = (byte)aBuffer[lBufId];
+                                lByte = aBuffer[lBufId];
                                 
                                 EA += lByte;
-                                lStr1 = String.Format("{0:x02}", (byte)lByte);
+                                lStr1 = String.Format("{0:x02}", lByte);
                                 lStr2 += lStr1;
 
                                 lBufId++;

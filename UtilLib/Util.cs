@@ -984,8 +984,8 @@ namespace UtilLib
             //Search for each pair of addresses
             for (int i = 0; i < aAddressTableLength; i += 2)
             {   
-                aStartAddress = (UInt32)aAddressTable[i];
-                aEndAddress = (UInt32)aAddressTable[i + 1];                
+                aStartAddress = aAddressTable[i];
+                aEndAddress = aAddressTable[i + 1];                
 
                 // An end address below its start adds nothing for that pair. A pair with equal
                 // start and end still adds one sector.
