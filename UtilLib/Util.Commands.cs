@@ -474,24 +474,22 @@ namespace UtilLib
             arrNotCheckSummed.Add((byte)(uOpCode & 0xFF));
             arrNotCheckSummed.Add((byte)((uOpCode >> 8) & 0xFF));
             arrNotCheckSummed.Add((byte)((uOpCode >> 16) & 0xFF));
-            // The top byte of each little-endian word is taken with a shift by DBT_CONFIGCHANGED;
-            // the frame is only right while that constant equals 24.
-            arrNotCheckSummed.Add((byte)((uOpCode >> DBT_CONFIGCHANGED) & 0xFF));
+            arrNotCheckSummed.Add((byte)((uOpCode >> 24) & 0xFF));
 
             arrNotCheckSummed.Add((byte)(uMember2 & 0xFF));
             arrNotCheckSummed.Add((byte)((uMember2 >> 8) & 0xFF));
             arrNotCheckSummed.Add((byte)((uMember2 >> 16) & 0xFF));
-            arrNotCheckSummed.Add((byte)((uMember2 >> DBT_CONFIGCHANGED) & 0xFF));
+            arrNotCheckSummed.Add((byte)((uMember2 >> 24) & 0xFF));
 
             arrNotCheckSummed.Add((byte)(uMember3 & 0xFF));
             arrNotCheckSummed.Add((byte)((uMember3 >> 8) & 0xFF));
             arrNotCheckSummed.Add((byte)((uMember3 >> 16) & 0xFF));
-            arrNotCheckSummed.Add((byte)((uMember3 >> DBT_CONFIGCHANGED) & 0xFF));
+            arrNotCheckSummed.Add((byte)((uMember3 >> 24) & 0xFF));
 
             arrNotCheckSummed.Add((byte)(uMember4 & 0xFF));
             arrNotCheckSummed.Add((byte)((uMember4 >> 8) & 0xFF));
             arrNotCheckSummed.Add((byte)((uMember4 >> 16) & 0xFF));
-            arrNotCheckSummed.Add((byte)((uMember4 >> DBT_CONFIGCHANGED) & 0xFF));
+            arrNotCheckSummed.Add((byte)((uMember4 >> 24) & 0xFF));
 
             foreach (byte bTmp in aBuffer)
             {
@@ -507,12 +505,12 @@ namespace UtilLib
                 // Header
 
                 ArrayList arrNotCheckSummedHeader = new ArrayList();
-                arrNotCheckSummedHeader.Add((byte)((iLenghOfPacketHeader >> DBT_CONFIGCHANGED) & 0xFF));
+                arrNotCheckSummedHeader.Add((byte)((iLenghOfPacketHeader >> 24) & 0xFF));
                 arrNotCheckSummedHeader.Add((byte)((iLenghOfPacketHeader >> 16) & 0xFF));
                 arrNotCheckSummedHeader.Add((byte)((iLenghOfPacketHeader >> 8) & 0xFF));
                 arrNotCheckSummedHeader.Add((byte)((iLenghOfPacketHeader) & 0xFF));
 
-                arrNotCheckSummedHeader.Add((byte)((iLenghOfPayend >> DBT_CONFIGCHANGED) & 0xFF));
+                arrNotCheckSummedHeader.Add((byte)((iLenghOfPayend >> 24) & 0xFF));
                 arrNotCheckSummedHeader.Add((byte)((iLenghOfPayend >> 16) & 0xFF));
                 arrNotCheckSummedHeader.Add((byte)((iLenghOfPayend >> 8) & 0xFF));
                 arrNotCheckSummedHeader.Add((byte)((iLenghOfPayend) & 0xFF));
@@ -536,7 +534,7 @@ namespace UtilLib
 
                 // The body length counts the 16 word bytes plus the buffer. For a 3-byte buffer it
                 // is 19, sent as 00 00 00 13.
-                bTmpPayloadSize = (byte)((iSizeOfArrNotCheckSummedPayload >> DBT_CONFIGCHANGED) & 0xFF);
+                bTmpPayloadSize = (byte)((iSizeOfArrNotCheckSummedPayload >> 24) & 0xFF);
                 iChkSum += bTmpPayloadSize;
                 aResultList.Add(bTmpPayloadSize);
 
@@ -952,22 +950,22 @@ namespace UtilLib
             arrNotCheckSummed.Add((byte)(uOpCode & 0xFF));
             arrNotCheckSummed.Add((byte)((uOpCode >> 8) & 0xFF));
             arrNotCheckSummed.Add((byte)((uOpCode >> 16) & 0xFF));
-            arrNotCheckSummed.Add((byte)((uOpCode >> DBT_CONFIGCHANGED) & 0xFF));
+            arrNotCheckSummed.Add((byte)((uOpCode >> 24) & 0xFF));
 
             arrNotCheckSummed.Add((byte)(uMember2 & 0xFF));
             arrNotCheckSummed.Add((byte)((uMember2 >> 8) & 0xFF));
             arrNotCheckSummed.Add((byte)((uMember2 >> 16) & 0xFF));
-            arrNotCheckSummed.Add((byte)((uMember2 >> DBT_CONFIGCHANGED) & 0xFF));
+            arrNotCheckSummed.Add((byte)((uMember2 >> 24) & 0xFF));
 
             arrNotCheckSummed.Add((byte)(uMember3 & 0xFF));
             arrNotCheckSummed.Add((byte)((uMember3 >> 8) & 0xFF));
             arrNotCheckSummed.Add((byte)((uMember3 >> 16) & 0xFF));
-            arrNotCheckSummed.Add((byte)((uMember3 >> DBT_CONFIGCHANGED) & 0xFF));
+            arrNotCheckSummed.Add((byte)((uMember3 >> 24) & 0xFF));
 
             arrNotCheckSummed.Add((byte)(uMember4 & 0xFF));
             arrNotCheckSummed.Add((byte)((uMember4 >> 8) & 0xFF));
             arrNotCheckSummed.Add((byte)((uMember4 >> 16) & 0xFF));
-            arrNotCheckSummed.Add((byte)((uMember4 >> DBT_CONFIGCHANGED) & 0xFF));
+            arrNotCheckSummed.Add((byte)((uMember4 >> 24) & 0xFF));
 
             foreach (byte bTmp in aBuffer)
             {
@@ -981,12 +979,12 @@ namespace UtilLib
                 // Header
 
                 ArrayList arrNotCheckSummedHeader = new ArrayList();
-                arrNotCheckSummedHeader.Add((byte)((iLenghOfPacketHeader >> DBT_CONFIGCHANGED) & 0xFF));
+                arrNotCheckSummedHeader.Add((byte)((iLenghOfPacketHeader >> 24) & 0xFF));
                 arrNotCheckSummedHeader.Add((byte)((iLenghOfPacketHeader >> 16) & 0xFF));
                 arrNotCheckSummedHeader.Add((byte)((iLenghOfPacketHeader >> 8) & 0xFF));
                 arrNotCheckSummedHeader.Add((byte)((iLenghOfPacketHeader) & 0xFF));
 
-                arrNotCheckSummedHeader.Add((byte)((iLenghOfPayend >> DBT_CONFIGCHANGED) & 0xFF));
+                arrNotCheckSummedHeader.Add((byte)((iLenghOfPayend >> 24) & 0xFF));
                 arrNotCheckSummedHeader.Add((byte)((iLenghOfPayend >> 16) & 0xFF));
                 arrNotCheckSummedHeader.Add((byte)((iLenghOfPayend >> 8) & 0xFF));
                 arrNotCheckSummedHeader.Add((byte)((iLenghOfPayend) & 0xFF));
@@ -1006,7 +1004,7 @@ namespace UtilLib
 
                 byte bTmpPayloadSize = 0;
 
-                bTmpPayloadSize = (byte)((iSizeOfArrNotCheckSummedPayload >> DBT_CONFIGCHANGED) & 0xFF);
+                bTmpPayloadSize = (byte)((iSizeOfArrNotCheckSummedPayload >> 24) & 0xFF);
                 iChkSum += bTmpPayloadSize;
                 aResultList.Add(bTmpPayloadSize);
 

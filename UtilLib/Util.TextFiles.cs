@@ -863,10 +863,8 @@ namespace UtilLib
         {
             string lStr = "";
 
-            // Emits one character per bit, starting from the mask value of DEBUG_MODULE_WIRELESS
-            // and shifting down to bit 0. The string length therefore depends on that constant's
-            // highest set bit.
-            for (int j = (int)DEBUG_MODULE_WIRELESS; j != 0; j >>= 1)
+            // Emits one character per bit, from bit 7 down to bit 0.
+            for (int j = 0x80; j != 0; j >>= 1)
             {
      
                 if ((b & j) == 0)
@@ -1122,9 +1120,7 @@ namespace UtilLib
 
         /// <summary>
         /// Pads the input with spaces to a multiple of 3, then packs each 3 characters into 4
-        /// printable ones by offsetting 6-bit groups by 32. The third and fourth characters use
-        /// DEBUG_MODULE_OS as a divisor and modulus, so the output matches the usual 6-bit split
-        /// only for the value that split requires.
+        /// printable ones by offsetting 6-bit groups by 32.
         /// </summary>
         public static string UU_Encode(string sBuffer)
         {
@@ -1144,8 +1140,8 @@ namespace UtilLib
             {
                 sResult += System.Convert.ToString((char)(System.Convert.ToChar(sBuffer.Substring(i - 1, 1)) / 4 + 32));
                 sResult += System.Convert.ToString((char)(System.Convert.ToChar(sBuffer.Substring(i - 1, 1)) % 4 * 16 + System.Convert.ToChar(sBuffer.Substring(i, 1)) / 16 + 32));
-                sResult += System.Convert.ToString((char)(System.Convert.ToChar(sBuffer.Substring(i, 1)) % 16 * 4 + System.Convert.ToChar(sBuffer.Substring(i + 1, 1)) / DEBUG_MODULE_OS + 32));
-                sResult += System.Convert.ToString((char)(System.Convert.ToChar(sBuffer.Substring(i + 1, 1)) % DEBUG_MODULE_OS + 32));
+                sResult += System.Convert.ToString((char)(System.Convert.ToChar(sBuffer.Substring(i, 1)) % 16 * 4 + System.Convert.ToChar(sBuffer.Substring(i + 1, 1)) / 64 + 32));
+                sResult += System.Convert.ToString((char)(System.Convert.ToChar(sBuffer.Substring(i + 1, 1)) % 64 + 32));
             }
 
             return sResult;
@@ -1164,7 +1160,7 @@ namespace UtilLib
             {
                 sResult += System.Convert.ToString((char)((System.Convert.ToChar(sBuffer.Substring(i - 1, 1)) - 32) * 4 + (System.Convert.ToChar(sBuffer.Substring(i, 1)) - 32) / 16));
                 sResult += System.Convert.ToString((char)(System.Convert.ToChar(sBuffer.Substring(i, 1)) % 16 * 16 + (System.Convert.ToChar(sBuffer.Substring(i + 1, 1)) - 32) / 4));
-                sResult += System.Convert.ToString((char)(System.Convert.ToChar(sBuffer.Substring(i + 1, 1)) % 4 * DEBUG_MODULE_OS + System.Convert.ToChar(sBuffer.Substring(i + 2, 1)) - 32));
+                sResult += System.Convert.ToString((char)(System.Convert.ToChar(sBuffer.Substring(i + 1, 1)) % 4 * 64 + System.Convert.ToChar(sBuffer.Substring(i + 2, 1)) - 32));
 
             }
 
