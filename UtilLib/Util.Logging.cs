@@ -1149,7 +1149,7 @@ namespace UtilLib
             {
                 // Sends a fixed window message to the button's handle. Errors, such as a handle
                 // that cannot be created, are ignored.
-                SendMessage((int)aBtn.Handle, 245, 0, -1);
+                SendMessage((int)aBtn.Handle, BN_CLICKED, 0, -1);
             }
             catch (Exception)
             {

@@ -810,10 +810,10 @@ namespace UtilLib
             IntPtr hproc = GetCurrentProcess();
             IntPtr htok = IntPtr.Zero;
             OpenProcessToken(hproc,
-                0x00000020 | 0x00000008, ref htok);
+                TOKEN_ADJUST_PRIVILEGES | TOKEN_QUERY, ref htok);
             tp.Count = 1;
             tp.UID = 0;
-            tp.Attr = 0x00000002;
+            tp.Attr = SE_PRIVILEGE_ENABLED;
             // The shutdown privilege must be enabled on this process token before ExitWindowsEx is
             // called. None of the return values are checked.
             LookupPrivilegeValue(null, SE_SHUTDOWN_NAME, ref tp.UID);
@@ -823,12 +823,12 @@ namespace UtilLib
 
         public static void ShutDownPC()
         {
-            DoExitWin(1);
+            DoExitWin(EWX_SHUTDOWN);
         }
 
         public static void RestartPC()
         {
-            DoExitWin(2);
+            DoExitWin(EWX_REBOOT);
         }
 
         public static void Log2File(ref string aData, bool aLog2File)
