@@ -217,12 +217,12 @@ namespace UtilLib
 
             if (mLogToConsole)
             {
-                int aFirstLessThanSymbol = text.IndexOf(":");
+                int aFirstColon = text.IndexOf(":");
 
-                if (aFirstLessThanSymbol != -1)
+                if (aFirstColon != -1)
                 {
-                    text.Substring(0, aFirstLessThanSymbol);
-                    string aTypeAndMessage = text.Substring(aFirstLessThanSymbol);
+                    text.Substring(0, aFirstColon);
+                    string aTypeAndMessage = text.Substring(aFirstColon);
 
                     aTypeAndMessage.IndexOf(":");
                 }
@@ -890,8 +890,8 @@ namespace UtilLib
                 string[] aItem;
 
                 string aType = "";
-                int aFirstLessThanSymbol = text.IndexOf(":");
-                if (aFirstLessThanSymbol == -1)
+                int aFirstColon = text.IndexOf(":");
+                if (aFirstColon == -1)
                 {
                     string[] aTempItem = { GetDateInString(), GetTimeInString(true), text };
 
@@ -899,8 +899,8 @@ namespace UtilLib
                 }
                 else
                 {
-                    text.Substring(0, aFirstLessThanSymbol);
-                    string aTypeAndMessage = text.Substring(aFirstLessThanSymbol);
+                    text.Substring(0, aFirstColon);
+                    string aTypeAndMessage = text.Substring(aFirstColon);
 
                     aTypeAndMessage.IndexOf(":");
 
