@@ -9,8 +9,8 @@ using FTD2XX_NET;
 namespace UtilLib
 {
     /// <summary>
-    /// The shared state that the other parts of Util read and write, and the few routines they
-    /// call that had no body.
+    /// The shared state that the other parts of Util read and write, and a few routines they
+    /// call.
     /// </summary>
     public partial class Util
     {
